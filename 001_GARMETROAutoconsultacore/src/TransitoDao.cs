@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.ServiceModel;
+using System.Configuration;
+using GARMETRO.Autoconsulta.core.SVC_GARMETRO_3;
+
+namespace GARMETRO.Autoconsulta.core
+{
+    /// <summary>
+    /// Queries invoiced passages by licence plate through the infractor SOAP service. The endpoint
+    /// and size limits come from appSettings.
+    /// </summary>
+    public class TransitoDao : ITransitoDao
+    {
+        public static BasicHttpBinding garmetroBinding = null;
+        public static EndpointAddress garmetroEndpoint = null;
+        public static ChannelFactory<ConsultaInfoTagWS> garmetroChannelInfractor = null;
+
+        /// <summary>
+        /// These are appSettings keys, not values.
+        /// </summary>
+        private static string endPointConsultaInfractor = "GARMETRO.SVC.ConsultaInfractor";
+        private static string MaxReceivedMessageSize = "GARMETRO.SVC.MaxReceivedMessageSize";
+        private static string MaxBufferSize = "GARMETRO.SVC.MaxBufferSize";
+
+        /// <summary>
+        /// Builds the request but never calls the service, so this always returns an empty list.
+        /// </summary>
+        List<DetalleTransitoDto> ITransitoDao.GetDetlleTransitoNoFacturados(string pPatente)
+        {
+            ZRFC_INFORMACION_INFRACTOR request = new ZRFC_INFORMACION_INFRACTOR("", pPatente);
+            List<DetalleTransitoDto> lDetalleTransito = new List<DetalleTransitoDto>();
+
+
+
+
+            return lDetalleTransito;
+
+
+        }
+
+        List<TransitosFacturadosDto> ITransitoDao.GetDetalleTransitoFacturados(string pPatente)
+        {
+            ZRFC_INFORMACION_INFRACTOR request = new ZRFC_INFORMACION_INFRACTOR("", pPatente);
+            List<TransitosFacturadosDto> lTransitos = new List<TransitosFacturadosDto>();
+
+
+
+            try
+            {
+                // If the endpoint key is missing or empty, nothing is queried and an empty list is
+                // returned.
+                if (ConfigurationManager.AppSettings[endPointConsultaInfractor] != null && !ConfigurationManager.AppSettings[endPointConsultaInfractor].Equals(string.Empty))
+                {
+                    string uri = ConfigurationManager.AppSettings[endPointConsultaInfractor];
+                    // Convert.ToInt32 fails if either size key is missing or not numeric. The size
+                    // keys are read only when the endpoint key is present.
+                    int _MaxReceivedMessageSize = Convert.ToInt32(ConfigurationManager.AppSettings[MaxReceivedMessageSize].ToString());
+                    int _MaxBufferSize = Convert.ToInt32(ConfigurationManager.AppSettings[MaxBufferSize].ToString());
+                    garmetroEndpoint = new EndpointAddress(uri);
+                    garmetroBinding = new BasicHttpBinding()
+                    {
+                        MaxReceivedMessageSize = _MaxReceivedMessageSize,
+                        MaxBufferSize = _MaxBufferSize
+                    };
+
+                    garmetroChannelInfractor = new ChannelFactory<ConsultaInfoTagWS>(garmetroBinding, garmetroEndpoint);
+                    ConsultaInfoTagWS request1 = garmetroChannelInfractor.CreateChannel();
+
+                    responseConsultaInfractorDTO[] response1 = request1.ZRFC_INFORMACION_INFRACTOR(request).@return;
+
+                    // A plate with no invoices returns null, not an empty list.
+                    if (response1[0].tablaTransitosFact == null)
+                    {
+                        lTransitos = null;
+                        return null;
+                    }
+                    else
+                    {
+                        responseTablaTransitosFacturadosDTO[] transitoFacturado = response1[0].tablaTransitosFact;
+                        responseTablaDetalleTransitoDTO[] detalleTransito = response1[0].tablaDetalleTransito;
+
+                        for (int i = 0; i < response1[0].tablaTransitosFact.Length; i++)
+                        {
+                            TransitosFacturadosDto TransitoDtos = new TransitosFacturadosDto();
+                            // Parsing through double drops leading zeros, so "000123" becomes
+                            // "123". This matches the TrimStart('0') at line 259. Large numbers
+                            // may format in E notation.
+                            TransitoDtos._numeroBoleta = Convert.ToString(double.Parse(transitoFacturado[i].numeroBoleta.ToString()));
+                            TransitoDtos._totalBoleta = string.Format("{0:N0}", double.Parse(transitoFacturado[i].totalBoleta.ToString()));
+
+                            string fechaVencimiento = transitoFacturado[i].fechaVencimiento;
+
+                            // An all-zero due date is shown as "Error de Fecha" instead of being
+                            // converted.
+                            if (double.Parse(fechaVencimiento) == 0)
+                            {
+                                TransitoDtos._fechaVencimiento = "Error de Fecha";
+                            }
+                            else
+                            {
+                                UtilsCore core = new UtilsCore();
+                                DateTime d = (core.ConvertirFecha(transitoFacturado[i].fechaVencimiento));
+                                TransitoDtos._fechaVencimiento = Convert.ToString(d.ToString("d"));
+                            }
+
+                            TransitoDtos._estado = transitoFacturado[i].pagada.ToString();
+
+
+
+                            // Every invoice scans the whole detail table and keeps the rows whose
+                            // number, without leading zeros, equals this invoice's number. This is
+                            // O(invoices × details). Invoices get no detail list when the table is
+                            // null.
+                            if (detalleTransito != null)
+                            {
+
+                                List<DetalleTransitoDto> listaDetalleTransitoDto = new List<DetalleTransitoDto>();
+
+                                for (int j = 0; j < detalleTransito.Length; j++)
+                                {
+                                    DetalleTransitoDto detalleTransitoDto = new DetalleTransitoDto();
+                                    if (TransitoDtos._numeroBoleta == (detalleTransito[j].numeroBoleta ?? "").TrimStart('0'))
+                                    {
+                                        detalleTransitoDto.concesionariaTransito = detalleTransito[j].concesionariaTransito;
+
+                                        string fechaTransito = detalleTransito[j].fechaTransito;
+
+                                        if (double.Parse(fechaTransito) == 0)
+                                        {
+                                            detalleTransitoDto.fechaTransito = "Error de Fecha";
+                                        }
+                                        else
+                                        {
+                                            // fechaTransito is yyyyMMdd. For example, "20240315"
+                                            // becomes "15/03/2024". Convert.ToDateTime parses that
+                                            // text with the current culture.
+                                            string anio = fechaTransito.Substring(0, 4);
+                                            string mes = fechaTransito.Substring(4, 2);
+                                            string dia = fechaTransito.Substring(6, 2);
+                                            string Fecha = dia + "/" + mes + "/" + anio;
+                                            DateTime dt = Convert.ToDateTime(Fecha);
+                                            detalleTransitoDto.fechaTransito = Convert.ToString(dt.ToString("d"));
+                                        }
+
+
+                                        string horaTransito = detalleTransito[j].horaTransito;
+                                        // horaTransito is HHmmss, so "083015" becomes "08:30:15".
+                                        // Shorter values leave the hour null.
+                                        if (horaTransito.Length >= 6)
+                                        {
+                                            string hora = horaTransito.Substring(0, 2);
+                                            string minutos = horaTransito.Substring(2, 2);
+                                            string segundos = horaTransito.Substring(4, 2);
+
+                                            detalleTransitoDto.horaTransito = string.Format("{0}:{1}:{2}", hora, minutos, segundos);
+                                        }
+                                        detalleTransitoDto.numeroBoleta = detalleTransito[j].numeroBoleta;
+                                        detalleTransitoDto.patenteTransito = detalleTransito[j].patenteTransito;
+                                        detalleTransitoDto.porticoTransito = detalleTransito[j].porticoTransito;
+                                        listaDetalleTransitoDto.Add(detalleTransitoDto);
+                                    }
+
+                                }
+                                TransitoDtos.detalleTransito = listaDetalleTransitoDto;
+                            }
+
+                            lTransitos.Add(TransitoDtos);
+                        }
+                    }
+
+                    ((IClientChannel)request1).Close();
+                }
+            }
+            catch (EndpointNotFoundException enfe)
+            {
+                Console.WriteLine(enfe.StackTrace.ToString());
+            }
+            catch (ServerTooBusyException stbe)
+            {
+                Console.WriteLine(stbe.StackTrace.ToString());
+            }
+            catch (TimeoutException te)
+            {
+                Console.WriteLine(te.StackTrace.ToString());
+            }
+            catch (CommunicationException ce)
+            {
+                Console.WriteLine(ce.StackTrace.ToString());
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+
+            return lTransitos;
+        }
+
+
+
+
+
+
+
+
+    }
+}
