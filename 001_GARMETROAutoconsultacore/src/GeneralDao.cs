@@ -164,6 +164,8 @@ namespace GARMETRO.Autoconsulta.core
 					}
 					else
 						oResult = "Error"; //Mientras es sin Rut
+					dr.Close();
+					trx.Commit();
                 }
 			}
 			catch (Exception e)

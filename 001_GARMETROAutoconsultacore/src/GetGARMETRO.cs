@@ -5,7 +5,8 @@ using System.Linq;
 using System.ServiceModel;
 using GARMETRO.Autoconsulta.core.SVC_GARMETRO_1_2;
 using GARMETRO.Autoconsulta.core.SVC_GARMETRO_3;
-using ServicioPago;
+using ConsultaInfoTagWS = GARMETRO.Autoconsulta.core.SVC_GARMETRO_1_2.ConsultaInfoTagWS;
+using responseTablaDetalleTransitoDTO = GARMETRO.Autoconsulta.core.SVC_GARMETRO_1_2.responseTablaDetalleTransitoDTO;
 
 namespace GARMETRO.Autoconsulta.core
 {
@@ -607,28 +608,28 @@ namespace GARMETRO.Autoconsulta.core
             }
             catch (EndpointNotFoundException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (ServerTooBusyException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (TimeoutException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
                 throw;
             }
             catch (CommunicationException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (Exception e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
                 throw;
             }
@@ -708,28 +709,28 @@ namespace GARMETRO.Autoconsulta.core
             }
             catch (EndpointNotFoundException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (ServerTooBusyException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (TimeoutException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
                 throw;
             }
             catch (CommunicationException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (Exception e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
                 throw;
             }
@@ -764,7 +765,7 @@ namespace GARMETRO.Autoconsulta.core
                         MaxBufferSize = Int32.MaxValue,
 
                     };
-                        garmetroEndpoint = new EndpointAddress("http://203.0.113.10:8080/ZWSAVN_Certificados/ZWSAVN_Certificados1");
+                        garmetroEndpoint = new EndpointAddress(ConfigurationManager.AppSettings[endPointCertificados]);
                         anvChannelCertificados = new ChannelFactory<SVN_GARMETRO_4.ZWSAVN_Certificados1>(garmetroBinding, garmetroEndpoint);
 
                 int internalMaxReceivedMessageSize = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings[MaxReceivedMessageSize].ToString());
@@ -830,28 +831,28 @@ namespace GARMETRO.Autoconsulta.core
             }
             catch (EndpointNotFoundException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                anvChannelCertificados.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (ServerTooBusyException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                anvChannelCertificados.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (TimeoutException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                anvChannelCertificados.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
                 throw;
             }
             catch (CommunicationException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                anvChannelCertificados.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (Exception e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                anvChannelCertificados.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
                 throw;
             }
@@ -908,28 +909,28 @@ namespace GARMETRO.Autoconsulta.core
             }
             catch (EndpointNotFoundException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (ServerTooBusyException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (TimeoutException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
                 throw;
             }
             catch (CommunicationException e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
             }
             catch (Exception e)
             {
-                garmetroChannelConsultaTAG.Abort();
+                garmetroChannelInfractor.Abort();
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
                 throw;
             }

@@ -39,7 +39,10 @@ namespace GARMETRO.Autoconsulta.core
             {TipoMovimiento.Certificado, "Certificado"},
             {TipoMovimiento.TransitosFacturados, "Transitos Facturados"},
             {TipoMovimiento.TransitosNoFacturados, "Transitos No Facturados"},
-            {TipoMovimiento.Saldo, "Saldo"}
+            {TipoMovimiento.Saldo, "Saldo"},
+            {TipoMovimiento.Consulta, "Consulta"},
+            {TipoMovimiento.Ingreso, "Ingreso"},
+            {TipoMovimiento.Impresion, "Impresión"}
         };
 
         private Dictionary<SubTipoMovimiento, string> SubTiposToString = new Dictionary<SubTipoMovimiento, string>()
@@ -53,23 +56,24 @@ namespace GARMETRO.Autoconsulta.core
             {SubTipoMovimiento.ConsultaTransitosFacturados, "Consulta Transitos Facturados"},
             {SubTipoMovimiento.ConsultaTransitosNoFacturados, "Consulta Transitos No Facturados"},
             {SubTipoMovimiento.ConsultaBoletas, "Consulta Boletas"},
-            {SubTipoMovimiento.ConsultaSaldo, "Consulta Saldo"}
+            {SubTipoMovimiento.ConsultaSaldo, "Consulta Saldo"},
+            {SubTipoMovimiento.Ingreso_RUT, "Ingreso RUT"}
         };
 
         public Movimiento() { }
         /// <summary>
-        /// Both start and end are set from fechaFin, so the reported period is a single instant;
-        /// Monto and Folio stay 0 unless assigned afterwards.
+        /// Both start and end are set from fechaMovimiento, so the reported period is a single
+        /// instant; Monto and Folio stay 0 unless assigned afterwards.
         /// </summary>
-        public Movimiento(DateTime fechaFin, TipoMovimiento tipoMovimiento, SubTipoMovimiento subTipoMovimiento, string detalle, string rutCliente, bool operacionExitosa)
+        public Movimiento(DateTime fechaMovimiento, TipoMovimiento tipoMovimiento, SubTipoMovimiento subTipoMovimiento, string descripcion, string rutCliente, bool registroExitoso)
         {
-            FechaInicio = fechaFin;
-            FechaFin = fechaFin;
+            FechaInicio = fechaMovimiento;
+            FechaFin = fechaMovimiento;
             Tipo = tipoMovimiento;
             SubTipo = subTipoMovimiento;
-            Detalle = detalle;
+            Detalle = descripcion;
             RutCliente = rutCliente;
-            OperacionExitosa = operacionExitosa;
+            OperacionExitosa = registroExitoso;
         }
         public Movimiento(DateTime fechaFin, TipoMovimiento tipoMovimiento, SubTipoMovimiento subTipoMovimiento, string detalle, string rutCliente, bool operacionExitosa, int folio)
         {

@@ -1,6 +1,7 @@
 using GARMETRO.Autoconsulta.core.SVC_GARMETRO_1_2;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.ServiceModel;
 using System.ServiceModel.Configuration;
 
@@ -20,9 +21,9 @@ namespace GARMETRO.Autoconsulta.core
         public static EndpointAddress garmetroEndpoint = null;
         public static ChannelFactory<ConsultaInfoTagWS> garmetroChannelConsultaTAG = null;
         /// <summary>
-        /// This endpoint is fixed in code; TransitoDao reads its endpoint from appSettings instead.
+        /// The appSettings key of the endpoint, the one GetGARMETRO reads too.
         /// </summary>
-        private static string endPointConsultaTag = "http://203.0.113.48:8080/ZWSAVN_ConsultaTag/ConsultaInfoTagWS";
+        private static string endPointConsultaTag = "GARMETRO.SVC.InformacionTAG";
 
         /// <summary>
         /// Metodo que recibe el rut del usuario y retorna el estado de cuenta contrato.
@@ -47,7 +48,7 @@ namespace GARMETRO.Autoconsulta.core
                     MaxReceivedMessageSize = 2147483647,
                     MaxBufferSize = int.MaxValue
                 };
-                garmetroEndpoint = new EndpointAddress(endPointConsultaTag);
+                garmetroEndpoint = new EndpointAddress(ConfigurationManager.AppSettings[endPointConsultaTag]);
                 garmetroChannelConsultaTAG = new ChannelFactory<ConsultaInfoTagWS>(garmetroBinding, garmetroEndpoint);
                 ConsultaInfoTagWS garmetroClientConsultaTAG = garmetroChannelConsultaTAG.CreateChannel();
                 garmetroBinding.MaxReceivedMessageSize = 2147483647;

@@ -438,7 +438,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                             pipeClient.Connect();
 
                             pipeClient.Write(message, 0, message.Length);
-                            pipeClient.WaitForPipeDrain();
                             StreamReader sr = new StreamReader(pipeClient);
                             resp = sr.ReadToEnd();
 
@@ -524,7 +523,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                     pipeClient.Connect();
 
                                     pipeClient.Write(arregloDetalle, 0, arregloDetalle.Length);
-                                    pipeClient.WaitForPipeDrain();
                                     StreamReader srDetalle = new StreamReader(pipeClient);
                                     resp = srDetalle.ReadToEnd();
                                     string[] result = resp.Split(new char[] { '~' });
@@ -602,7 +600,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     pipeClient.Connect();
 
                     pipeClient.Write(arregloIPA, 0, arregloIPA.Length);
-                    pipeClient.WaitForPipeDrain();
                     StreamReader sr = new StreamReader(pipeClient);
                     resp = sr.ReadToEnd();
                     string[] result = resp.Split(new char[] { '~' });
@@ -678,7 +675,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     pipeClient.Connect();
 
                     pipeClient.Write(byteArreglo, 0, byteArreglo.Length);
-                    pipeClient.WaitForPipeDrain();
                     StreamReader sr = new StreamReader(pipeClient);
                     resp = sr.ReadToEnd();
                     string[] result = resp.Split(new char[] { '~' });
@@ -766,7 +762,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                 pipeClient.Connect();
 
                                 pipeClient.Write(message, 0, message.Length);
-                                pipeClient.WaitForPipeDrain();
                                 StreamReader stream = new StreamReader(pipeClient);
                                 resp = stream.ReadToEnd();
                                 result = resp.Split(new char[] { '~' });
@@ -821,7 +816,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                             pipeClient.Connect();
 
                                             pipeClient.Write(arregloDetalle, 0, arregloDetalle.Length);
-                                            pipeClient.WaitForPipeDrain();
                                             StreamReader srDetalle = new StreamReader(pipeClient);
                                             respDetalle = srDetalle.ReadToEnd();
                                             string[] resultDetalle = respDetalle.Split(new char[] { '~' });
@@ -892,7 +886,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 pipeClient.Connect();
 
                 pipeClient.Write(message, 0, message.Length);
-                pipeClient.WaitForPipeDrain();
                 StreamReader stream = new StreamReader(pipeClient);
                 resp = stream.ReadToEnd();
                 result = resp.Split(new char[] { '~' });
@@ -927,7 +920,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 pipeClient.Connect();
 
                 pipeClient.Write(message, 0, message.Length);
-                pipeClient.WaitForPipeDrain();
                 StreamReader stream = new StreamReader(pipeClient);
                 resp = stream.ReadToEnd();
                 result = resp.Split(new char[] { '~' });
@@ -961,7 +953,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 pipeClient.Connect();
 
                 pipeClient.Write(message, 0, message.Length);
-                pipeClient.WaitForPipeDrain();
                 StreamReader stream = new StreamReader(pipeClient);
                 resp = stream.ReadToEnd();
                 result = resp.Split(new char[] { '~' });
@@ -1007,7 +998,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     pipeClient.Connect();
 
                     pipeClient.Write(messageBytes, 0, messageBytes.Length);
-                    pipeClient.WaitForPipeDrain();
                     StreamReader stream = new StreamReader(pipeClient);
                     resp = stream.ReadToEnd();
                     result = resp.Split(new char[] { '~' });

@@ -164,3 +164,52 @@ namespace GARMETRO.Autoconsulta.core.SVN_GARMETRO_4 {
         }
     }
 }
+
+namespace GARMETRO.Autoconsulta.core.SVN_GARMETRO_4 {
+    using System.Xml.Serialization;
+    using System.Xml.Schema;
+    
+    
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://Certificados.example/", ConfigurationName="SVN_GARMETRO_4.ZWSAVN_Certificados1")]
+    public interface ZWSAVN_Certificados1 {
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://Certificados.example/ZCERTIFICADO", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        ZCERTIFICADOResponse ZCERTIFICADO(ZCERTIFICADO request);
+    }
+    
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ZCERTIFICADO", WrapperNamespace="http://Certificados.example/", IsWrapped=true)]
+    public partial class ZCERTIFICADO {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://Certificados.example/", Order=0)]
+        [XmlElementAttribute(Form=XmlSchemaForm.Unqualified)]
+        public string I_CONCES;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://Certificados.example/", Order=1)]
+        [XmlElementAttribute(Form=XmlSchemaForm.Unqualified)]
+        public string I_PATENTE;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://Certificados.example/", Order=2)]
+        [XmlElementAttribute(Form=XmlSchemaForm.Unqualified)]
+        public string I_RUT;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://Certificados.example/", Order=3)]
+        [XmlElementAttribute(Form=XmlSchemaForm.Unqualified)]
+        public string I_VIAJES_INFRACTORES;
+    }
+    
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ZCERTIFICADOResponse", WrapperNamespace="http://Certificados.example/", IsWrapped=true)]
+    public partial class ZCERTIFICADOResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://Certificados.example/", Order=0)]
+        [XmlElementAttribute("return", Form=XmlSchemaForm.Unqualified)]
+        public outZcertificado @return;
+        
+        public ZCERTIFICADOResponse() {
+        }
+        
+        public ZCERTIFICADOResponse(outZcertificado @return) {
+            this.@return = @return;
+        }
+    }
+}
