@@ -29,6 +29,8 @@ background() { local log=$1; shift; "$@" >"$RUN/$log.log" 2>&1 & pids+=($!); }
 wait_http() { for _ in $(seq 60); do curl -s -o /dev/null "$1" && return 0; sleep 1; done; echo "no answer at $1" >&2; exit 1; }
 
 API=002_GARMETROAutoconsultaApiControlle/bin/Debug/net48/GARMETRO.Autoconsulta.Api.exe
+background soap mono stubs/ServiciosBackOffice/bin/Debug/net48/ServiciosBackOffice.exe "$API.config" stubs/ServiciosBackOffice/datos.json
+wait_http http://127.0.0.1:9001/ZWSAVN_ConsultaTag/ConsultaInfoTagWS
 if [ "${1:-}" = test ]; then
     background api mono "$API"
     wait_http http://127.0.0.1:9000/
