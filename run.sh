@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Builds the solution and starts what the API needs: PostgreSQL with the core's schema, the SOAP
-# stand-in for the back-office services and the stand-in for the kiosk's device component.
+# stand-in for the back-office services and the stand-in for the kiosk's device component, which
+# writes what it printed and the movements it received to .run/.
 #   ./run.sh        then runs the API in the foreground (http://127.0.0.1:9000/)
 #   ./run.sh test   starts the API in the background and runs the tests against it
 set -euo pipefail
@@ -31,6 +32,7 @@ wait_http() { for _ in $(seq 60); do curl -s -o /dev/null "$1" && return 0; slee
 API=002_GARMETROAutoconsultaApiControlle/bin/Debug/net48/GARMETRO.Autoconsulta.Api.exe
 background soap mono stubs/ServiciosBackOffice/bin/Debug/net48/ServiciosBackOffice.exe "$API.config" stubs/ServiciosBackOffice/datos.json
 wait_http http://127.0.0.1:9001/ZWSAVN_ConsultaTag/ConsultaInfoTagWS
+background componente mono stubs/ComponenteKiosco/bin/Debug/net48/ComponenteKiosco.exe "$RUN" 11111111-1
 if [ "${1:-}" = test ]; then
     background api mono "$API"
     wait_http http://127.0.0.1:9000/
