@@ -22,7 +22,8 @@ pg pg_isready -h 127.0.0.1 -q || pg pg_ctlcluster 15 main start
 admin() { pg runuser -u postgres -- psql -X -q -t -v ON_ERROR_STOP=1 -c "$1"; }
 admin "SELECT 1 FROM pg_roles WHERE rolname = 'garmetro'" | grep -q 1 || admin "CREATE ROLE garmetro LOGIN PASSWORD 'garmetro'"
 admin "SELECT 1 FROM pg_database WHERE datname = 'garmetro'" | grep -q 1 || admin "CREATE DATABASE garmetro OWNER garmetro"
-PGPASSWORD=garmetro PGOPTIONS=--client-min-messages=warning pg psql -X -q -h 127.0.0.1 -U garmetro -d garmetro -v ON_ERROR_STOP=1 -f 001_GARMETROAutoconsultacore/sql/garmetro.sql
+db() { PGPASSWORD=garmetro PGOPTIONS=--client-min-messages=warning pg psql -X -q -h 127.0.0.1 -U garmetro -d garmetro -v ON_ERROR_STOP=1 "$@"; }
+db -f 001_GARMETROAutoconsultacore/sql/garmetro.sql
 
 pids=()
 trap 'kill "${pids[@]}" 2>/dev/null || true' EXIT
@@ -34,6 +35,7 @@ background soap mono stubs/ServiciosBackOffice/bin/Debug/net48/ServiciosBackOffi
 wait_http http://127.0.0.1:9001/ZWSAVN_ConsultaTag/ConsultaInfoTagWS
 background componente mono stubs/ComponenteKiosco/bin/Debug/net48/ComponenteKiosco.exe "$RUN" 11111111-1
 if [ "${1:-}" = test ]; then
+    db -c "TRUNCATE TBL_CLIENTES"  # every test run starts with no customer registered
     background api mono "$API"
     wait_http http://127.0.0.1:9000/
     dotnet test tests/GARMETRO.Autoconsulta.Tests --no-build -nologo
