@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.Linq;
 using System.ServiceModel;
 using GARMETRO.Autoconsulta.core.SVC_GARMETRO_1_2;
@@ -14,14 +15,15 @@ namespace GARMETRO.Autoconsulta.core
     {
 
         /// <summary>
-        /// These static fields are shared by every instance and every call, and each query method
-        /// replaces them with a new binding, endpoint or factory before it uses them.
+        /// Each instance has its own fields, so concurrent calls on their own GetGARMETRO share no
+        /// factory; each query method replaces them with a new binding, endpoint or factory before
+        /// it uses them, and closes its factory when it is done.
         /// </summary>
-        public static BasicHttpBinding garmetroBinding = null;
-        public static EndpointAddress garmetroEndpoint = null;
-        public static ChannelFactory<ConsultaInfoTagWS> garmetroChannelConsultaTAG = null;
-        public static ChannelFactory<SVC_GARMETRO_3.ConsultaInfoTagWS> garmetroChannelInfractor = null;
-        public static ChannelFactory<SVN_GARMETRO_4.ZWSAVN_Certificados1> anvChannelCertificados = null;
+        public BasicHttpBinding garmetroBinding = null;
+        public EndpointAddress garmetroEndpoint = null;
+        public ChannelFactory<ConsultaInfoTagWS> garmetroChannelConsultaTAG = null;
+        public ChannelFactory<SVC_GARMETRO_3.ConsultaInfoTagWS> garmetroChannelInfractor = null;
+        public ChannelFactory<SVN_GARMETRO_4.ZWSAVN_Certificados1> anvChannelCertificados = null;
 
 
         /// <summary>
@@ -83,6 +85,7 @@ namespace GARMETRO.Autoconsulta.core
                     {
                         Log.Write(metodo, "Cliente no existe", Evento.Information);
                         Log.Write(metodo, cliGARMETRO[0].messageStatus, Evento.Information);
+                        garmetroChannelConsultaTAG.Close();
                         return pClienteDto;
                     }
                     pClienteDto = new ClienteDto();
@@ -112,6 +115,7 @@ namespace GARMETRO.Autoconsulta.core
 
 
                     ((IClientChannel)infoTagWS).Close();
+                    garmetroChannelConsultaTAG.Close();
                 }
             }
             catch (EndpointNotFoundException e)
@@ -188,6 +192,7 @@ namespace GARMETRO.Autoconsulta.core
                     if (cliGARMETRO[0].rut == "NO-EXISTE")
                     {
                         Log.Write(metodo, "NO-EXISTE CLIENTE", Evento.Inicio);
+                        garmetroChannelConsultaTAG.Close();
                         saldos = null;
                         return null;
                     }
@@ -220,16 +225,15 @@ namespace GARMETRO.Autoconsulta.core
                         string cFecha = cliGARMETRO[0].tablaCuentaContrato[i].fechaVencimiento.ToString();
                                                 
                         // "00000000" means there is no due date, and _fechaVencimiento is left
-                        // unset. Otherwise the value is yyyymmdd, reordered to dd/mm/yyyy and then
-                        // parsed with the current culture. That parse only succeeds where the
-                        // culture reads day first.
+                        // unset. Otherwise the value is yyyymmdd, reordered to dd/mm/yyyy and read
+                        // day first whatever the current culture.
                         if (cFecha != "00000000")
                         {
                             string mAño = cFecha.Substring(0, 4);
                             string dMes = cFecha.Substring(4, 2);
                             string aDía = cFecha.Substring(6, 2);
                             string completo = aDía + "/" + dMes + "/" + mAño;
-                            DateTime trFchVencimiento = Convert.ToDateTime(completo);
+                            DateTime trFchVencimiento = DateTime.ParseExact(completo, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                             saldo._fechaVencimiento= Convert.ToString(trFchVencimiento.ToString("d"));
                         }
 
@@ -262,6 +266,7 @@ namespace GARMETRO.Autoconsulta.core
                     }
 
                     ((IClientChannel)infoTagWS).Close();
+                    garmetroChannelConsultaTAG.Close();
                 }
 
 
@@ -334,6 +339,7 @@ namespace GARMETRO.Autoconsulta.core
 
                     if (ultimaBoleta[0].rut == "NO-EXISTE")
                     {
+                        garmetroChannelConsultaTAG.Close();
                         _Boleta = null;
                         return null;
                     }
@@ -491,6 +497,7 @@ namespace GARMETRO.Autoconsulta.core
 
 
                     ((IClientChannel)infoTagWS).Close();
+                    garmetroChannelConsultaTAG.Close();
 
                 }
                 
@@ -567,6 +574,7 @@ namespace GARMETRO.Autoconsulta.core
 
                     if (transitos[0].tablaTransitosNoFact == null)
                     {
+                        garmetroChannelInfractor.Close();
                         _dETALLE_TRANSITO = null;
                         return null;
                     }
@@ -603,6 +611,7 @@ namespace GARMETRO.Autoconsulta.core
                     }
 
                     ((IClientChannel)infractorGARMETRO).Close();
+                    garmetroChannelInfractor.Close();
                 }
                 
             }
@@ -671,6 +680,7 @@ namespace GARMETRO.Autoconsulta.core
 
                     if (transitosFact[0].tablaTransitosFact == null)
                     {
+                        garmetroChannelInfractor.Close();
                         _transitosFact = null;
                         return null;
                     }
@@ -704,6 +714,7 @@ namespace GARMETRO.Autoconsulta.core
                     }
 
                     ((IClientChannel)infractorGARMETRO).Close();
+                    garmetroChannelInfractor.Close();
                 }
                 
             }
@@ -766,7 +777,6 @@ namespace GARMETRO.Autoconsulta.core
 
                     };
                         garmetroEndpoint = new EndpointAddress(ConfigurationManager.AppSettings[endPointCertificados]);
-                        anvChannelCertificados = new ChannelFactory<SVN_GARMETRO_4.ZWSAVN_Certificados1>(garmetroBinding, garmetroEndpoint);
 
                 int internalMaxReceivedMessageSize = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings[MaxReceivedMessageSize].ToString());
                 int internalMaxBufferSize = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings[MaxBufferSize].ToString());
@@ -778,6 +788,7 @@ namespace GARMETRO.Autoconsulta.core
                     MaxBufferSize = internalMaxBufferSize,
                     SendTimeout = TimeSpan.FromSeconds(internalTimeOut)
                 };
+                anvChannelCertificados = new ChannelFactory<SVN_GARMETRO_4.ZWSAVN_Certificados1>(garmetroBinding, garmetroEndpoint);
                 SVN_GARMETRO_4.ZWSAVN_Certificados1 channel = anvChannelCertificados.CreateChannel();
 
 
@@ -786,7 +797,10 @@ namespace GARMETRO.Autoconsulta.core
                 // A "0" result is treated as no certificates, so an empty list comes back, not
                 // null.
                 if (cerGARMETRO.RESULTADO == "0")
+                {
+                    anvChannelCertificados.Close();
                     return _Certificados;
+                }
 
                 for (int i = 0; i < cerGARMETRO.i_VIAJE_FACTU.Length; i++)
                 {
@@ -801,8 +815,8 @@ namespace GARMETRO.Autoconsulta.core
                     string cFecha = cerGARMETRO.i_VIAJE_FACTU[i].ZF_PT.ToString();
 
                     // A date that parses to zero is shown as "Error de Fecha". Any other value is
-                    // read as yyyymmdd, reordered to dd/mm/yyyy and parsed with the current
-                    // culture.
+                    // read as yyyymmdd, reordered to dd/mm/yyyy and read day first whatever the
+                    // current culture.
                     if (double.Parse(cFecha) == 0)
                     {
                         _certi._fechaTransito = "Error de Fecha";
@@ -815,7 +829,7 @@ namespace GARMETRO.Autoconsulta.core
                         string dMes = cFecha.Substring(4, 2);
                         string aDía = cFecha.Substring(6, 2);
                         string completo = aDía + "/" + dMes + "/" + mAño;
-                        DateTime trFchTransito = Convert.ToDateTime(completo);
+                        DateTime trFchTransito = DateTime.ParseExact(completo, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                         _certi._fechaTransito = Convert.ToString(trFchTransito.ToString("d"));
                     }
                     // AUGDT is already a DateTime, so it is only formatted as a short date in the
@@ -827,6 +841,7 @@ namespace GARMETRO.Autoconsulta.core
                 }
 
                 ((IClientChannel)channel).Close();
+                anvChannelCertificados.Close();
 
             }
             catch (EndpointNotFoundException e)
@@ -904,6 +919,7 @@ namespace GARMETRO.Autoconsulta.core
                         res = "SI";
                     }
                     ((IClientChannel)infractorGARMETRO).Close();
+                    garmetroChannelInfractor.Close();
                 }
                 
             }

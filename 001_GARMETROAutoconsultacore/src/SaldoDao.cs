@@ -14,12 +14,12 @@ namespace GARMETRO.Autoconsulta.core
     public class SaldoDao : ISaldoDao
     {
         /// <summary>
-        /// These are static and get replaced on every call, so concurrent calls share and overwrite
-        /// the same binding, endpoint and factory.
+        /// Each instance has its own binding, endpoint and factory, so concurrent calls, each on its
+        /// own SaldoDao, do not share them.
         /// </summary>
-        public static BasicHttpBinding garmetroBinding = null;
-        public static EndpointAddress garmetroEndpoint = null;
-        public static ChannelFactory<ConsultaInfoTagWS> garmetroChannelConsultaTAG = null;
+        public BasicHttpBinding garmetroBinding = null;
+        public EndpointAddress garmetroEndpoint = null;
+        public ChannelFactory<ConsultaInfoTagWS> garmetroChannelConsultaTAG = null;
         /// <summary>
         /// The appSettings key of the endpoint, the one GetGARMETRO reads too.
         /// </summary>
@@ -65,6 +65,7 @@ namespace GARMETRO.Autoconsulta.core
                 // null response array throws before this check is reached.
                 if (response[0].rut == "NO-EXISTE")
                 {
+                    garmetroChannelConsultaTAG.Close();
                     lClienteDtos = null;
                     return null;
                 }
@@ -144,43 +145,45 @@ namespace GARMETRO.Autoconsulta.core
                 }
 
                 ((IClientChannel)garmetroClientConsultaTAG).Close();
+                garmetroChannelConsultaTAG.Close();
             }
             catch (EndpointNotFoundException enfe)
             {
                 // In the catches, garmetroChannelConsultaTAG is null if the failure happens before
-                // line 42.
+                // the factory is created. Each failure is rethrown to the caller.
                 garmetroChannelConsultaTAG.Abort();
                 Console.WriteLine(enfe.StackTrace.ToString());
                 Log.Write("[ISaldoDao.GetSaldo]", enfe.ToString(), Evento.Error, ServicioPago.Comandos.InstanciaServicio);
+                throw;
             }
             catch (ServerTooBusyException stbe)
             {
                 garmetroChannelConsultaTAG.Abort();
                 Console.WriteLine(stbe.StackTrace.ToString());
                 Log.Write("[ISaldoDao.GetSaldo]", stbe.ToString(), Evento.Error, ServicioPago.Comandos.InstanciaServicio);
+                throw;
             }
             catch (TimeoutException te)
             {
                 garmetroChannelConsultaTAG.Abort();
                 Console.WriteLine(te.StackTrace.ToString());
                 Log.Write("[ISaldoDao.GetSaldo]", te.ToString(), Evento.Error, ServicioPago.Comandos.InstanciaServicio);
+                throw;
             }
             catch (CommunicationException ce)
             {
                 garmetroChannelConsultaTAG.Abort();
                 Console.WriteLine(ce.StackTrace.ToString());
                 Log.Write("[ISaldoDao.GetSaldo]", ce.ToString(), Evento.Error, ServicioPago.Comandos.InstanciaServicio);
+                throw;
             }
             catch (Exception ex)
             {
                 garmetroChannelConsultaTAG.Abort();
                 Log.Write("[ISaldoDao.GetSaldo]", ex.ToString(), Evento.Error, ServicioPago.Comandos.InstanciaServicio);
-                throw new Exception(ex.StackTrace.ToString());
+                throw;
             }
 
-
-            // After a communication error, this returns whatever accounts were collected so far,
-            // possibly an empty list.
             return lClienteDtos;
         }
     }

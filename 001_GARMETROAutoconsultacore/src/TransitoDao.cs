@@ -2,19 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using System.Configuration;
+using System.Globalization;
 using GARMETRO.Autoconsulta.core.SVC_GARMETRO_3;
 
 namespace GARMETRO.Autoconsulta.core
 {
     /// <summary>
     /// Queries invoiced passages by licence plate through the infractor SOAP service. The endpoint
-    /// and size limits come from appSettings.
+    /// and size limits come from appSettings. Each instance has its own binding, endpoint and
+    /// factory, and a service failure is rethrown to the caller.
     /// </summary>
     public class TransitoDao : ITransitoDao
     {
-        public static BasicHttpBinding garmetroBinding = null;
-        public static EndpointAddress garmetroEndpoint = null;
-        public static ChannelFactory<ConsultaInfoTagWS> garmetroChannelInfractor = null;
+        public BasicHttpBinding garmetroBinding = null;
+        public EndpointAddress garmetroEndpoint = null;
+        public ChannelFactory<ConsultaInfoTagWS> garmetroChannelInfractor = null;
 
         /// <summary>
         /// These are appSettings keys, not values.
@@ -72,6 +74,7 @@ namespace GARMETRO.Autoconsulta.core
                     // A plate with no invoices returns null, not an empty list.
                     if (response1[0].tablaTransitosFact == null)
                     {
+                        garmetroChannelInfractor.Close();
                         lTransitos = null;
                         return null;
                     }
@@ -133,13 +136,13 @@ namespace GARMETRO.Autoconsulta.core
                                         else
                                         {
                                             // fechaTransito is yyyyMMdd. For example, "20240315"
-                                            // becomes "15/03/2024". Convert.ToDateTime parses that
-                                            // text with the current culture.
+                                            // becomes "15/03/2024", read day first whatever the
+                                            // current culture.
                                             string anio = fechaTransito.Substring(0, 4);
                                             string mes = fechaTransito.Substring(4, 2);
                                             string dia = fechaTransito.Substring(6, 2);
                                             string Fecha = dia + "/" + mes + "/" + anio;
-                                            DateTime dt = Convert.ToDateTime(Fecha);
+                                            DateTime dt = DateTime.ParseExact(Fecha, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                                             detalleTransitoDto.fechaTransito = Convert.ToString(dt.ToString("d"));
                                         }
 
@@ -170,23 +173,32 @@ namespace GARMETRO.Autoconsulta.core
                     }
 
                     ((IClientChannel)request1).Close();
+                    garmetroChannelInfractor.Close();
                 }
             }
             catch (EndpointNotFoundException enfe)
             {
+                garmetroChannelInfractor.Abort();
                 Console.WriteLine(enfe.StackTrace.ToString());
+                throw;
             }
             catch (ServerTooBusyException stbe)
             {
+                garmetroChannelInfractor.Abort();
                 Console.WriteLine(stbe.StackTrace.ToString());
+                throw;
             }
             catch (TimeoutException te)
             {
+                garmetroChannelInfractor.Abort();
                 Console.WriteLine(te.StackTrace.ToString());
+                throw;
             }
             catch (CommunicationException ce)
             {
+                garmetroChannelInfractor.Abort();
                 Console.WriteLine(ce.StackTrace.ToString());
+                throw;
             }
             catch (Exception)
             {
