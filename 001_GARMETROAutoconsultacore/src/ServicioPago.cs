@@ -43,7 +43,7 @@ namespace GARMETRO.Autoconsulta.core
         {
             using (var pipe = new NamedPipeClientStream(".", "componentPipe", PipeDirection.InOut))
             {
-                pipe.Connect();
+                pipe.Connect(10000); // ms, as the controller waits for the component
                 byte[] bytes = Encoding.UTF8.GetBytes(Message);
                 pipe.Write(bytes, 0, bytes.Length);
                 string[] respuesta = new StreamReader(pipe, Encoding.UTF8).ReadToEnd().Split('~');

@@ -23,6 +23,8 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
         IGeneralDao iGral;
         Movimiento movimiento;
         Utils utilitario = null;
+        // Milisegundos que se espera la conexión con el componente del kiosco en el pipe
+        const int tiempoConexionPipe = 10000;
 
         [HttpGet]
         [ActionName("mensaje")]
@@ -107,7 +109,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     );
                 movimiento.InsertarRegistroAsync();
 
-                return saldoDtos.OrderBy(x => x._nroCliente).OrderBy(a => a._saldoPendiente).ToList();
+                return saldoDtos.OrderBy(x => x._nroCliente).ThenBy(a => a._saldoPendiente).ToList();
 
             }
             catch (HttpResponseException)
@@ -154,7 +156,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 movimiento.InsertarRegistroAsync();
 
 
-                return boletaDtos.OrderBy(x => x._numeroCliente).OrderBy(a => a._tipoCuenta).ToList();
+                return boletaDtos.OrderBy(x => x._numeroCliente).ThenBy(a => a._tipoCuenta).ToList();
 
 
 
@@ -319,8 +321,8 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
             using (var pipeClient = new NamedPipeClientStream(".", "componentPipe",
                 PipeDirection.InOut, PipeOptions.Asynchronous, System.Security.Principal.TokenImpersonationLevel.Impersonation))
             {
-                byte[] messageBytes = Encoding.ASCII.GetBytes("102~NII ExD NP-K305~" + datosCupon);
-                pipeClient.Connect();
+                byte[] messageBytes = Encoding.ASCII.GetBytes("102~NII ExD NP-K305~" + noMensaje);
+                pipeClient.Connect(tiempoConexionPipe);
 
                 pipeClient.Write(messageBytes, 0, messageBytes.Length);
 
@@ -435,7 +437,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                             await Task.Delay(50);
 
                             Console.WriteLine("Connecting to server...\n");
-                            pipeClient.Connect();
+                            pipeClient.Connect(tiempoConexionPipe);
 
                             pipeClient.Write(message, 0, message.Length);
                             StreamReader sr = new StreamReader(pipeClient);
@@ -466,7 +468,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
 
             catch (Exception ex)
             {
-                return Ok("Error Servidor: " + ex.ToString());
+                return Content(HttpStatusCode.InternalServerError, "Error Servidor");
             }
             return Ok(resp);
 
@@ -520,12 +522,14 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                     await Task.Delay(50);
 
                                     Console.WriteLine("Connecting to server...\n");
-                                    pipeClient.Connect();
+                                    pipeClient.Connect(tiempoConexionPipe);
 
                                     pipeClient.Write(arregloDetalle, 0, arregloDetalle.Length);
                                     StreamReader srDetalle = new StreamReader(pipeClient);
                                     resp = srDetalle.ReadToEnd();
                                     string[] result = resp.Split(new char[] { '~' });
+                                    if (result[0] != "OK")
+                                        rest = rest + ", " + row.ToString();
 
                                     Console.Write(pipeClient);
                                     pipeClient.Close();
@@ -537,13 +541,28 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                             }
                         }
                     }
+                    if (!listTraFac.Any(t => t._numeroBoleta == numeroboleta))
+                        rest = rest + ", " + row.ToString();
                 }
 
 
             }
+            else
+                rest = ", " + string.Join(", ", rows);
 
 
 
+
+            //Registrar movimiento//
+            movimiento = new Movimiento(
+                    fechaMovimiento: DateTime.Now,
+                    tipoMovimiento: TipoMovimiento.TransitoFacturado,
+                    subTipoMovimiento: SubTipoMovimiento.Impresion_Boleta_Detalle,
+                    descripcion: "Impresión Transitos Facturados",
+                    rutCliente: pPatente,
+                    registroExitoso: true
+                );
+            movimiento.InsertarRegistroAsync();
 
             if (rest == "")
             {
@@ -552,18 +571,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
             }
             else
             {
-                //Registrar movimiento//
-                movimiento = new Movimiento(
-                        fechaMovimiento: DateTime.Now,
-                        tipoMovimiento: TipoMovimiento.TransitoFacturado,
-                        subTipoMovimiento: SubTipoMovimiento.Impresion_Boleta_Detalle,
-                        descripcion: "Impresión Transitos Facturados",
-                        rutCliente: pPatente,
-                        registroExitoso: true
-                    );
-                movimiento.InsertarRegistroAsync();
-
-
                 return Ok("NOK~" + rest.Substring(1, rest.Length - 1));
             }
 
@@ -597,7 +604,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     await Task.Delay(50);
 
                     Console.WriteLine("Connecting to server...\n");
-                    pipeClient.Connect();
+                    pipeClient.Connect(tiempoConexionPipe);
 
                     pipeClient.Write(arregloIPA, 0, arregloIPA.Length);
                     StreamReader sr = new StreamReader(pipeClient);
@@ -611,9 +618,9 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     //Registrar movimiento//
                     movimiento = new Movimiento(
                             fechaMovimiento: DateTime.Now,
-                            tipoMovimiento: TipoMovimiento.TransitoFacturado,
-                            subTipoMovimiento: SubTipoMovimiento.Impresion_Boleta_Detalle,
-                            descripcion: "Impresión Transitos Facturados",
+                            tipoMovimiento: TipoMovimiento.TransitoNoFacturado,
+                            subTipoMovimiento: SubTipoMovimiento.ImpresionTransitosNoFacturados,
+                            descripcion: "Impresión Transitos No Facturados",
                             rutCliente: pPatente,
                             registroExitoso: true
                         );
@@ -659,6 +666,9 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     }
                 }
 
+                if (strBoletas == string.Empty)
+                    throw new HttpResponseException(Request.CreateResponse(HttpStatusCode.NotFound, "No se encuentran registros"));
+
                 using (var pipeClient = new NamedPipeClientStream(".", "componentPipe",
          PipeDirection.InOut, PipeOptions.Asynchronous, System.Security.Principal.TokenImpersonationLevel.Impersonation))
                 {
@@ -672,7 +682,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     await Task.Delay(50);
 
                     Console.WriteLine("Connecting to server...\n");
-                    pipeClient.Connect();
+                    pipeClient.Connect(tiempoConexionPipe);
 
                     pipeClient.Write(byteArreglo, 0, byteArreglo.Length);
                     StreamReader sr = new StreamReader(pipeClient);
@@ -686,8 +696,8 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     movimiento = new Movimiento(
                             fechaMovimiento: DateTime.Now,
                             tipoMovimiento: TipoMovimiento.Impresion,
-                            subTipoMovimiento: SubTipoMovimiento.Impresion_Certificado,
-                            descripcion: "Impresión Certificado",
+                            subTipoMovimiento: SubTipoMovimiento.ImpresionBoleta,
+                            descripcion: "Impresión Boleta",
                             rutCliente: rut,
                             registroExitoso: true
                         );
@@ -741,7 +751,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                         if (listaBoletas[i]._numeroBoleta == cols[1])
                         {
                             //Arreglo con parámetros dirigidos hacia Impresora para boleta
-                            strBoletas = strBoletas + ";" + listaBoletas[i]._linkBoleta.ToString() + "," + numeroBoleta;
+                            strBoletas = ";" + listaBoletas[i]._linkBoleta.ToString() + "," + numeroBoleta;
                             string[] result;
 
 
@@ -759,7 +769,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                 await Task.Delay(50);
 
                                 Console.WriteLine("Connecting to server...\n");
-                                pipeClient.Connect();
+                                pipeClient.Connect(tiempoConexionPipe);
 
                                 pipeClient.Write(message, 0, message.Length);
                                 StreamReader stream = new StreamReader(pipeClient);
@@ -772,7 +782,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                 movimiento = new Movimiento(
                                         fechaMovimiento: DateTime.Now,
                                         tipoMovimiento: TipoMovimiento.Impresion,
-                                        subTipoMovimiento: SubTipoMovimiento.Impresion_Certificado,
+                                        subTipoMovimiento: SubTipoMovimiento.ImpresionBoleta,
                                         descripcion: "Impresión Boleta Detalle",
                                         rutCliente: rut,
                                         registroExitoso: true
@@ -798,6 +808,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                         {
 
                                             List<DetalleTransitoDto> det = listaBoletas[i].detalleTransito;
+                                            arregloDatos = string.Empty;
 
                                             for (int j = 0; j < det.Count; j++)
                                             {
@@ -813,7 +824,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                             await Task.Delay(50);
 
                                             Console.WriteLine("Connecting to server...\n");
-                                            pipeClient.Connect();
+                                            pipeClient.Connect(tiempoConexionPipe);
 
                                             pipeClient.Write(arregloDetalle, 0, arregloDetalle.Length);
                                             StreamReader srDetalle = new StreamReader(pipeClient);
@@ -835,6 +846,8 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                                 }
 
                                             }
+                                            else
+                                                rest = rest + ", " + cols[1];
 
                                         }
                                         else
@@ -883,7 +896,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
 
                 string resp = string.Empty;
                 Console.WriteLine("Connecting to server...\n");
-                pipeClient.Connect();
+                pipeClient.Connect(tiempoConexionPipe);
 
                 pipeClient.Write(message, 0, message.Length);
                 StreamReader stream = new StreamReader(pipeClient);
@@ -917,7 +930,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
 
                 string resp = string.Empty;
                 Console.WriteLine("Connecting to server...\n");
-                pipeClient.Connect();
+                pipeClient.Connect(tiempoConexionPipe);
 
                 pipeClient.Write(message, 0, message.Length);
                 StreamReader stream = new StreamReader(pipeClient);
@@ -950,7 +963,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
 
                 string resp = string.Empty;
                 Console.WriteLine("Connecting to server...\n");
-                pipeClient.Connect();
+                pipeClient.Connect(tiempoConexionPipe);
 
                 pipeClient.Write(message, 0, message.Length);
                 StreamReader stream = new StreamReader(pipeClient);
@@ -995,7 +1008,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     await Task.Delay(50);
 
                     Console.WriteLine("Connecting to server...\n");
-                    pipeClient.Connect();
+                    pipeClient.Connect(tiempoConexionPipe);
 
                     pipeClient.Write(messageBytes, 0, messageBytes.Length);
                     StreamReader stream = new StreamReader(pipeClient);

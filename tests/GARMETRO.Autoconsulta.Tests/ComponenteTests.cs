@@ -19,7 +19,7 @@ namespace GARMETRO.Autoconsulta.Tests
         [Fact]
         public void PrintCouponSendsTheCoupon()
         {
-            Imprime("api/garmetro/printCupon?datosCupon=;CUPON,1,100", @"(?m)^102~NII ExD NP-K305~;CUPON,1,100\r?$", "");
+            Imprime("api/garmetro/printCupon?datosCupon=;CUPON,1,100", @"(?m)^102~NII ExD NP-K305~CUPON,1,100\r?$", "");
         }
 
         [Fact]
@@ -52,10 +52,11 @@ namespace GARMETRO.Autoconsulta.Tests
         }
 
         [Fact]
-        public void PrintInvoiceSendsItsLink()
+        public void PrintInvoiceSendsItsLinkOrAnswersNotFound()
         {
             Imprime("api/garmetro/printBoleta?boletas=;123456,98700&rut=11.111.111-1",
                 @"(?m)^101~pdf~https://boletas.example/0000098700.pdf,98700\r?$", "OK~");
+            Assert.Equal(HttpStatusCode.NotFound, Api.Get("api/garmetro/printBoleta?boletas=;123456,11111&rut=11.111.111-1").Status);
         }
 
         [Fact]
