@@ -770,12 +770,6 @@ namespace GARMETRO.Autoconsulta.core
 
             try
             {
-                    garmetroBinding = new BasicHttpBinding
-                    {
-                        MaxReceivedMessageSize = 2147483647,
-                        MaxBufferSize = Int32.MaxValue,
-
-                    };
                         garmetroEndpoint = new EndpointAddress(ConfigurationManager.AppSettings[endPointCertificados]);
 
                 int internalMaxReceivedMessageSize = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings[MaxReceivedMessageSize].ToString());

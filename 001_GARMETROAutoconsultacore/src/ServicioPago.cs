@@ -36,6 +36,11 @@ namespace GARMETRO.Autoconsulta.core
 
     public class PipeClient
     {
+        /// <summary>
+        /// Milliseconds a client waits to connect to the component on componentPipe.
+        /// </summary>
+        public const int TiempoConexion = 10000;
+
         public string Message { get; set; }
         public ResultadoPipe Resultado { get; private set; }
 
@@ -43,7 +48,7 @@ namespace GARMETRO.Autoconsulta.core
         {
             using (var pipe = new NamedPipeClientStream(".", "componentPipe", PipeDirection.InOut))
             {
-                pipe.Connect(10000); // ms, as the controller waits for the component
+                pipe.Connect(TiempoConexion);
                 byte[] bytes = Encoding.UTF8.GetBytes(Message);
                 pipe.Write(bytes, 0, bytes.Length);
                 string[] respuesta = new StreamReader(pipe, Encoding.UTF8).ReadToEnd().Split('~');

@@ -23,8 +23,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
         IGeneralDao iGral;
         Movimiento movimiento;
         Utils utilitario = null;
-        // Milisegundos que se espera la conexión con el componente del kiosco en el pipe
-        const int tiempoConexionPipe = 10000;
 
         [HttpGet]
         [ActionName("mensaje")]
@@ -322,7 +320,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 PipeDirection.InOut, PipeOptions.Asynchronous, System.Security.Principal.TokenImpersonationLevel.Impersonation))
             {
                 byte[] messageBytes = Encoding.ASCII.GetBytes("102~NII ExD NP-K305~" + noMensaje);
-                pipeClient.Connect(tiempoConexionPipe);
+                pipeClient.Connect(PipeClient.TiempoConexion);
 
                 pipeClient.Write(messageBytes, 0, messageBytes.Length);
 
@@ -437,7 +435,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                             await Task.Delay(50);
 
                             Console.WriteLine("Connecting to server...\n");
-                            pipeClient.Connect(tiempoConexionPipe);
+                            pipeClient.Connect(PipeClient.TiempoConexion);
 
                             pipeClient.Write(message, 0, message.Length);
                             StreamReader sr = new StreamReader(pipeClient);
@@ -522,7 +520,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                     await Task.Delay(50);
 
                                     Console.WriteLine("Connecting to server...\n");
-                                    pipeClient.Connect(tiempoConexionPipe);
+                                    pipeClient.Connect(PipeClient.TiempoConexion);
 
                                     pipeClient.Write(arregloDetalle, 0, arregloDetalle.Length);
                                     StreamReader srDetalle = new StreamReader(pipeClient);
@@ -604,7 +602,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     await Task.Delay(50);
 
                     Console.WriteLine("Connecting to server...\n");
-                    pipeClient.Connect(tiempoConexionPipe);
+                    pipeClient.Connect(PipeClient.TiempoConexion);
 
                     pipeClient.Write(arregloIPA, 0, arregloIPA.Length);
                     StreamReader sr = new StreamReader(pipeClient);
@@ -682,7 +680,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     await Task.Delay(50);
 
                     Console.WriteLine("Connecting to server...\n");
-                    pipeClient.Connect(tiempoConexionPipe);
+                    pipeClient.Connect(PipeClient.TiempoConexion);
 
                     pipeClient.Write(byteArreglo, 0, byteArreglo.Length);
                     StreamReader sr = new StreamReader(pipeClient);
@@ -769,7 +767,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                 await Task.Delay(50);
 
                                 Console.WriteLine("Connecting to server...\n");
-                                pipeClient.Connect(tiempoConexionPipe);
+                                pipeClient.Connect(PipeClient.TiempoConexion);
 
                                 pipeClient.Write(message, 0, message.Length);
                                 StreamReader stream = new StreamReader(pipeClient);
@@ -824,7 +822,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                             await Task.Delay(50);
 
                                             Console.WriteLine("Connecting to server...\n");
-                                            pipeClient.Connect(tiempoConexionPipe);
+                                            pipeClient.Connect(PipeClient.TiempoConexion);
 
                                             pipeClient.Write(arregloDetalle, 0, arregloDetalle.Length);
                                             StreamReader srDetalle = new StreamReader(pipeClient);
@@ -896,7 +894,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
 
                 string resp = string.Empty;
                 Console.WriteLine("Connecting to server...\n");
-                pipeClient.Connect(tiempoConexionPipe);
+                pipeClient.Connect(PipeClient.TiempoConexion);
 
                 pipeClient.Write(message, 0, message.Length);
                 StreamReader stream = new StreamReader(pipeClient);
@@ -930,7 +928,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
 
                 string resp = string.Empty;
                 Console.WriteLine("Connecting to server...\n");
-                pipeClient.Connect(tiempoConexionPipe);
+                pipeClient.Connect(PipeClient.TiempoConexion);
 
                 pipeClient.Write(message, 0, message.Length);
                 StreamReader stream = new StreamReader(pipeClient);
@@ -963,7 +961,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
 
                 string resp = string.Empty;
                 Console.WriteLine("Connecting to server...\n");
-                pipeClient.Connect(tiempoConexionPipe);
+                pipeClient.Connect(PipeClient.TiempoConexion);
 
                 pipeClient.Write(message, 0, message.Length);
                 StreamReader stream = new StreamReader(pipeClient);
@@ -1008,7 +1006,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     await Task.Delay(50);
 
                     Console.WriteLine("Connecting to server...\n");
-                    pipeClient.Connect(tiempoConexionPipe);
+                    pipeClient.Connect(PipeClient.TiempoConexion);
 
                     pipeClient.Write(messageBytes, 0, messageBytes.Length);
                     StreamReader stream = new StreamReader(pipeClient);
