@@ -23,14 +23,14 @@ admin() { pg runuser -u postgres -- psql -X -q -t -v ON_ERROR_STOP=1 -c "$1"; }
 admin "SELECT 1 FROM pg_roles WHERE rolname = 'garmetro'" | grep -q 1 || admin "CREATE ROLE garmetro LOGIN PASSWORD 'garmetro'"
 admin "SELECT 1 FROM pg_database WHERE datname = 'garmetro'" | grep -q 1 || admin "CREATE DATABASE garmetro OWNER garmetro"
 db() { PGPASSWORD=garmetro PGOPTIONS=--client-min-messages=warning pg psql -X -q -h 127.0.0.1 -U garmetro -d garmetro -v ON_ERROR_STOP=1 "$@"; }
-db -f 001_GARMETROAutoconsultacore/sql/garmetro.sql
+db -f GARMETRO.Autoconsulta.core/sql/garmetro.sql
 
 pids=()
 trap 'kill "${pids[@]}" 2>/dev/null || true' EXIT
 background() { local log=$1; shift; "$@" >"$RUN/$log.log" 2>&1 & pids+=($!); }
 wait_http() { for _ in $(seq 60); do curl -s -o /dev/null "$1" && return 0; sleep 1; done; echo "no answer at $1" >&2; exit 1; }
 
-API=002_GARMETROAutoconsultaApiControlle/bin/Debug/net48/GARMETRO.Autoconsulta.Api.exe
+API=GARMETRO.Autoconsulta.Api/bin/Debug/net48/GARMETRO.Autoconsulta.Api.exe
 background soap mono stubs/ServiciosBackOffice/bin/Debug/net48/ServiciosBackOffice.exe "$API.config" stubs/ServiciosBackOffice/datos.json
 wait_http http://127.0.0.1:9001/ZWSAVN_ConsultaTag/ConsultaInfoTagWS
 background componente mono stubs/ComponenteKiosco/bin/Debug/net48/ComponenteKiosco.exe "$RUN" 11111111-1

@@ -17,7 +17,7 @@ namespace GARMETRO.Autoconsulta.Tests
         static readonly string Run = Environment.GetEnvironmentVariable("GARMETRO_RUN_DIR");
         public static readonly string Impresiones = Path.Combine(Run, "impresiones.log");
         public static readonly string Movimientos = Path.Combine(Run, "movimientos.log");
-        public static string Diario => Path.Combine(Run, "..", "002_GARMETROAutoconsultaApiControlle", "bin", "Debug", "net48", "Log",
+        public static string Diario => Path.Combine(Run, "..", "GARMETRO.Autoconsulta.Api", "bin", "Debug", "net48", "Log",
             "TP_GarmetroAutoconsultaWeb_" + DateTime.Now.ToString("yyyyMMdd") + ".log");
 
         /// <summary>Runs the call and returns the text the file gained, once a line matches the
