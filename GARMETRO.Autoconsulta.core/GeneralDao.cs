@@ -6,7 +6,6 @@
  * procedure sp_cliente with the same four parameters and different values, read its '~'-separated
  * answer and rethrow failures.
  */
-using GARMETRO.Autoconsulta.core;
 using ClsEncriptar;
 using Npgsql;
 using System;
@@ -126,14 +125,14 @@ namespace GARMETRO.Autoconsulta.core
 					{
 						NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Varchar,
 						ParameterName = ":_cli",
-						NpgsqlValue = pCliente.CliNombre.ToUpper().ToString()
+						NpgsqlValue = pCliente.CliNombre.ToUpper()
 					});
 
 					_command.Parameters.Add(new NpgsqlParameter
 					{
 						NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Varchar,
 						ParameterName = ":_mail",
-						NpgsqlValue = pCliente.CliEmail.ToUpper().ToString()
+						NpgsqlValue = pCliente.CliEmail.ToUpper()
 					});
 
 					_command.Parameters.Add(new NpgsqlParameter

@@ -70,7 +70,7 @@ namespace GARMETRO.Autoconsulta.core
                     garmetroEndpoint = new EndpointAddress(cEndPoint);
                     garmetroBinding = new BasicHttpBinding
                     {
-                        MaxReceivedMessageSize = (long)internalMaxReceivedMessageSize,
+                        MaxReceivedMessageSize = internalMaxReceivedMessageSize,
                         MaxBufferSize = internalMaxBufferSize,
                         SendTimeout = TimeSpan.FromSeconds(internalTimeOut)
                     };
@@ -94,9 +94,9 @@ namespace GARMETRO.Autoconsulta.core
                     // back, the last one decides the result. The local lookup runs once per row.
                     for (int i = 0; i <= cliGARMETRO.Length - 1; i++)
                     {
-                        pClienteDto.CliRut = cliGARMETRO[i].rut.ToUpper().ToString();
-                        pClienteDto.CliNombre = cliGARMETRO[i].nombreCliente.ToUpper().ToString();
-                        pClienteDto.CliEmail = cliGARMETRO[i].email.ToUpper().ToString();
+                        pClienteDto.CliRut = cliGARMETRO[i].rut.ToUpper();
+                        pClienteDto.CliNombre = cliGARMETRO[i].nombreCliente.ToUpper();
+                        pClienteDto.CliEmail = cliGARMETRO[i].email.ToUpper();
 
                         // A null empresaJudicial throws here. Only an empty string maps to NO; any
                         // other text, even whitespace, maps to SI.
@@ -109,7 +109,7 @@ namespace GARMETRO.Autoconsulta.core
                         GeneralDao generalDao = new GeneralDao();
                         // Verification comes from the local database, keyed by the upper-cased RUT
                         // from the service, not by the pRut that was passed in.
-                        pClienteDto.CliVerificacion = generalDao.obtenerInformacionClienteLocal(pClienteDto.CliRut.ToString());
+                        pClienteDto.CliVerificacion = generalDao.obtenerInformacionClienteLocal(pClienteDto.CliRut);
 
                     }
 
@@ -179,7 +179,7 @@ namespace GARMETRO.Autoconsulta.core
                     garmetroEndpoint = new EndpointAddress(cEndPoint);
                     garmetroBinding = new BasicHttpBinding
                     {
-                        MaxReceivedMessageSize = (long)internalMaxReceivedMessageSize,
+                        MaxReceivedMessageSize = internalMaxReceivedMessageSize,
                         MaxBufferSize = internalMaxBufferSize,
                         SendTimeout = TimeSpan.FromSeconds(internalTimeOut)
                     };
@@ -193,7 +193,6 @@ namespace GARMETRO.Autoconsulta.core
                     {
                         Log.Write(metodo, "NO-EXISTE CLIENTE", Evento.Inicio);
                         garmetroChannelConsultaTAG.Close();
-                        saldos = null;
                         return null;
                     }
 
@@ -205,15 +204,15 @@ namespace GARMETRO.Autoconsulta.core
                         // rethrown by the general catch.
                         saldo._nroCliente = Int32.Parse(cliGARMETRO[0].tablaCuentaContrato[i].cuentaContrato);
                                                                         
-                        string tip_cta = cliGARMETRO[0].tablaCuentaContrato[i].tipoCuenta.ToUpper().ToString();
-                        string inhabilitada = cliGARMETRO[0].tablaCuentaContrato[i].inhabilitada.ToUpper().ToString();
+                        string tip_cta = cliGARMETRO[0].tablaCuentaContrato[i].tipoCuenta.ToUpper();
+                        string inhabilitada = cliGARMETRO[0].tablaCuentaContrato[i].inhabilitada.ToUpper();
                         // INFRACTORA accounts show the type alone. Other types show "TYPE - FLAG",
                         // built from tipoCuenta and inhabilitada, both upper-cased.
                         if (tip_cta.ToString() == "INFRACTORA")
-                            saldo._tipoCuenta = tip_cta.ToString().ToUpper();
+                            saldo._tipoCuenta = tip_cta.ToUpper();
                         else
                         {
-                            saldo._tipoCuenta = tip_cta.ToString().ToUpper() + " - " + inhabilitada.ToString().ToUpper();
+                            saldo._tipoCuenta = tip_cta.ToUpper() + " - " + inhabilitada.ToUpper();
                         }
                         
                         // Both the parse and the N0 format follow the current culture. For
@@ -229,12 +228,12 @@ namespace GARMETRO.Autoconsulta.core
                         // day first whatever the current culture.
                         if (cFecha != "00000000")
                         {
-                            string mAño = cFecha.Substring(0, 4);
-                            string dMes = cFecha.Substring(4, 2);
-                            string aDía = cFecha.Substring(6, 2);
-                            string completo = aDía + "/" + dMes + "/" + mAño;
+                            string año = cFecha.Substring(0, 4);
+                            string mes = cFecha.Substring(4, 2);
+                            string dia = cFecha.Substring(6, 2);
+                            string completo = dia + "/" + mes + "/" + año;
                             DateTime trFchVencimiento = DateTime.ParseExact(completo, "dd/MM/yyyy", CultureInfo.InvariantCulture);
-                            saldo._fechaVencimiento= Convert.ToString(trFchVencimiento.ToString("d"));
+                            saldo._fechaVencimiento= trFchVencimiento.ToString("d");
                         }
 
                         saldo._nombreCliente = cliGARMETRO[0].nombreCliente.ToUpper();
@@ -329,7 +328,7 @@ namespace GARMETRO.Autoconsulta.core
                     garmetroEndpoint = new EndpointAddress(cEndPoint);
                     garmetroBinding = new BasicHttpBinding
                     {
-                        MaxReceivedMessageSize = (long)internalMaxReceivedMessageSize,
+                        MaxReceivedMessageSize = internalMaxReceivedMessageSize,
                         MaxBufferSize = internalMaxBufferSize,
                         SendTimeout = TimeSpan.FromSeconds(internalTimeOut)
                     };
@@ -340,7 +339,6 @@ namespace GARMETRO.Autoconsulta.core
                     if (ultimaBoleta[0].rut == "NO-EXISTE")
                     {
                         garmetroChannelConsultaTAG.Close();
-                        _Boleta = null;
                         return null;
                     }
 
@@ -400,7 +398,7 @@ namespace GARMETRO.Autoconsulta.core
                             {
                                 List<PatenteDto> pat = new List<PatenteDto>();
 
-                                for (int n = 0; n < tablaPatentes.Length; (n)++)
+                                for (int n = 0; n < tablaPatentes.Length; n++)
                                 {
                                     PatenteDto patente = new PatenteDto();
                                     if (tablaPatentes[n].numeroCuentaContrato == cuenta)
@@ -433,7 +431,7 @@ namespace GARMETRO.Autoconsulta.core
                             {
                                 List<DetalleTransitoDto> transitos = new List<DetalleTransitoDto>();
 
-                                for (int n = 0; n < tablaDetalleTransito.Length; (n)++)
+                                for (int n = 0; n < tablaDetalleTransito.Length; n++)
                                 {
                                     //si la boleta es igual al registro llenar lista de transitos
                                     if (bolDto._numeroBoleta == (tablaDetalleTransito[n].numeroBoleta ?? "").TrimStart('0'))
@@ -550,7 +548,7 @@ namespace GARMETRO.Autoconsulta.core
         {
             string metodo = "[GetTransitosNoFacturados]";
                 ZRFC_INFORMACION_INFRACTOR _zRFC_INFORMACION_INFRACTOR = new ZRFC_INFORMACION_INFRACTOR("", pPatente);
-                List<DETALLE_TRANSITO> _dETALLE_TRANSITO = new List<DETALLE_TRANSITO>();
+                List<DETALLE_TRANSITO> _detalleTransito = new List<DETALLE_TRANSITO>();
             try
             {
                 Log.Write(metodo, "Inicio de la clase", Evento.Inicio);
@@ -564,7 +562,7 @@ namespace GARMETRO.Autoconsulta.core
                     garmetroEndpoint = new EndpointAddress(cEndPoint);
                     garmetroBinding = new BasicHttpBinding
                     {
-                        MaxReceivedMessageSize = (long)internalMaxReceivedMessageSize,
+                        MaxReceivedMessageSize = internalMaxReceivedMessageSize,
                         MaxBufferSize = internalMaxBufferSize,
                         SendTimeout = TimeSpan.FromSeconds(internalTimeOut)
                     };
@@ -575,7 +573,6 @@ namespace GARMETRO.Autoconsulta.core
                     if (transitos[0].tablaTransitosNoFact == null)
                     {
                         garmetroChannelInfractor.Close();
-                        _dETALLE_TRANSITO = null;
                         return null;
                     }
 
@@ -587,10 +584,10 @@ namespace GARMETRO.Autoconsulta.core
 
 
                         DateTime fchTransito = new UtilsCore().ConvertirFecha(transitos[0].tablaTransitosNoFact[i].fechaTransito);
-                        trans._FECHA_TRANSITO = Convert.ToString(fchTransito.ToString("d"));
+                        trans._FECHA_TRANSITO = fchTransito.ToString("d");
 
                         DateTime fchCompra = new UtilsCore().ConvertirFecha(transitos[0].tablaTransitosNoFact[i].fechaPlazoCompra);
-                        trans._FECHA_COMPRA_PASE = Convert.ToString(fchCompra.ToString("d"));
+                        trans._FECHA_COMPRA_PASE = fchCompra.ToString("d");
                         // The deadline is compared against local time, including the time of day.
                         // Only a deadline strictly after now counts as "En Plazo". An equal or
                         // earlier one is "Fuera de Plazo".
@@ -605,7 +602,7 @@ namespace GARMETRO.Autoconsulta.core
                             trans._PLAZO_COMPRA = "Fuera de Plazo";
                         }
 
-                        _dETALLE_TRANSITO.Add(trans);
+                        _detalleTransito.Add(trans);
                             
 
                     }
@@ -642,9 +639,9 @@ namespace GARMETRO.Autoconsulta.core
                 Log.Write(metodo, e.StackTrace.ToString(), Evento.Error);
                 throw;
             }
-            Log.Write(metodo, _dETALLE_TRANSITO.ToString(), Evento.Information);
+            Log.Write(metodo, _detalleTransito.ToString(), Evento.Information);
             Log.Write(metodo, "Fin de la clase -- " + metodo, Evento.Information);
-            return _dETALLE_TRANSITO;
+            return _detalleTransito;
         }
 
 
@@ -654,7 +651,7 @@ namespace GARMETRO.Autoconsulta.core
         /// </summary>
         List<TransitosFacturadosDto> IGetGARMETRO.GetTransitosFacturados(string pPatente)
         {
-            string metodo = "[GetTransitosNoFacturados]";
+            string metodo = "[GetTransitosFacturados]";
             ZRFC_INFORMACION_INFRACTOR _zRFC_INFORMACION_INFRACTOR = new ZRFC_INFORMACION_INFRACTOR("", pPatente);
             List<TransitosFacturadosDto> _transitosFact = new List<TransitosFacturadosDto>();
             
@@ -670,7 +667,7 @@ namespace GARMETRO.Autoconsulta.core
                     garmetroEndpoint = new EndpointAddress(cEndPoint);
                     garmetroBinding = new BasicHttpBinding
                     {
-                        MaxReceivedMessageSize = (long)internalMaxReceivedMessageSize,
+                        MaxReceivedMessageSize = internalMaxReceivedMessageSize,
                         MaxBufferSize = internalMaxBufferSize,
                         SendTimeout = TimeSpan.FromSeconds(internalTimeOut)
                     };
@@ -681,7 +678,6 @@ namespace GARMETRO.Autoconsulta.core
                     if (transitosFact[0].tablaTransitosFact == null)
                     {
                         garmetroChannelInfractor.Close();
-                        _transitosFact = null;
                         return null;
                     }
 
@@ -705,7 +701,7 @@ namespace GARMETRO.Autoconsulta.core
                         }
                         else { 
                             DateTime trFchVencimiento = new UtilsCore().ConvertirFecha(infTablaFacturados[n].fechaVencimiento);
-                            transF._fechaVencimiento = Convert.ToString(trFchVencimiento.ToString("d"));
+                            transF._fechaVencimiento = trFchVencimiento.ToString("d");
                         }
                         transF._estado = infTablaFacturados[n].pagada.ToString();
 
@@ -756,10 +752,10 @@ namespace GARMETRO.Autoconsulta.core
         /// </summary>
         List<CertificadosDto> IGetGARMETRO.GetCertificados(string pRut, string pPatente)
         {
-            string metodo = "[GetBoletas]";
+            string metodo = "[GetCertificados]";
             SVN_GARMETRO_4.ZCERTIFICADO _zCERT = new SVN_GARMETRO_4.ZCERTIFICADO();
             // The concession code is sent as the string "4".
-            _zCERT.I_CONCES = Convert.ToString(int.Parse("4"));
+            _zCERT.I_CONCES = "4";
             _zCERT.I_PATENTE = pPatente.ToString();
             _zCERT.I_RUT = pRut.ToString();
             // "X" is sent as the flag value for I_VIAJES_INFRACTORES.
@@ -778,7 +774,7 @@ namespace GARMETRO.Autoconsulta.core
 
                 garmetroBinding = new BasicHttpBinding
                 {
-                    MaxReceivedMessageSize = (long)internalMaxReceivedMessageSize,
+                    MaxReceivedMessageSize = internalMaxReceivedMessageSize,
                     MaxBufferSize = internalMaxBufferSize,
                     SendTimeout = TimeSpan.FromSeconds(internalTimeOut)
                 };
@@ -801,7 +797,7 @@ namespace GARMETRO.Autoconsulta.core
 
                     CertificadosDto _certi = new CertificadosDto();
 
-                    _certi._patente = cerGARMETRO.i_VIAJE_FACTU[i].ZPATENTE.ToUpper().ToString();
+                    _certi._patente = cerGARMETRO.i_VIAJE_FACTU[i].ZPATENTE.ToUpper();
                     // Round-tripping through double drops leading zeros from the folio, as with
                     // invoice numbers.
                     _certi._folio = Convert.ToString(double.Parse(cerGARMETRO.i_VIAJE_FACTU[i].XBLNR.ToString()));
@@ -819,12 +815,12 @@ namespace GARMETRO.Autoconsulta.core
                     {
 
 
-                        string mAño = cFecha.Substring(0, 4);
-                        string dMes = cFecha.Substring(4, 2);
-                        string aDía = cFecha.Substring(6, 2);
-                        string completo = aDía + "/" + dMes + "/" + mAño;
+                        string año = cFecha.Substring(0, 4);
+                        string mes = cFecha.Substring(4, 2);
+                        string dia = cFecha.Substring(6, 2);
+                        string completo = dia + "/" + mes + "/" + año;
                         DateTime trFchTransito = DateTime.ParseExact(completo, "dd/MM/yyyy", CultureInfo.InvariantCulture);
-                        _certi._fechaTransito = Convert.ToString(trFchTransito.ToString("d"));
+                        _certi._fechaTransito = trFchTransito.ToString("d");
                     }
                     // AUGDT is already a DateTime, so it is only formatted as a short date in the
                     // current culture.
@@ -883,7 +879,7 @@ namespace GARMETRO.Autoconsulta.core
         /// </summary>
         string IGetGARMETRO.GetTransitos(string pPatente)
         {
-            string metodo = "[GetTransitosNoFacturados]";
+            string metodo = "[GetTransitos]";
             ZRFC_INFORMACION_INFRACTOR _zRFC_INFORMACION_INFRACTOR = new ZRFC_INFORMACION_INFRACTOR("", pPatente);
             string res = string.Empty;
             try
@@ -898,7 +894,7 @@ namespace GARMETRO.Autoconsulta.core
                     garmetroEndpoint = new EndpointAddress(cEndPoint);
                     garmetroBinding = new BasicHttpBinding
                     {
-                        MaxReceivedMessageSize = (long)internalMaxReceivedMessageSize,
+                        MaxReceivedMessageSize = internalMaxReceivedMessageSize,
                         MaxBufferSize = internalMaxBufferSize,
                         SendTimeout = TimeSpan.FromSeconds(internalTimeOut)
                     };

@@ -32,7 +32,7 @@ namespace GARMETRO.Autoconsulta.core
 
     public interface ITransitoDao
     {
-        List<DetalleTransitoDto> GetDetlleTransitoNoFacturados(string pPatente);
+        List<DetalleTransitoDto> GetDetalleTransitoNoFacturados(string pPatente);
         List<TransitosFacturadosDto> GetDetalleTransitoFacturados(string pPatente);
     }
 }

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
-using GARMETRO.Autoconsulta.core;
 
 namespace GARMETRO.Autoconsulta.core
 {

@@ -34,7 +34,7 @@ namespace GARMETRO.Autoconsulta.core
         {
             string metodo = "[ISaldoDao.GetSaldo]";
             ZRFC_INFORMACION_TAG request = new ZRFC_INFORMACION_TAG(strRut);
-            List<SaldoDto> lClienteDtos = new List<SaldoDto>();
+            List<SaldoDto> lSaldoDtos = new List<SaldoDto>();
 
 
             try
@@ -45,13 +45,13 @@ namespace GARMETRO.Autoconsulta.core
                 // BasicHttpBinding, and both are int.MaxValue here.
                 garmetroBinding = new BasicHttpBinding()
                 {
-                    MaxReceivedMessageSize = 2147483647,
+                    MaxReceivedMessageSize = int.MaxValue,
                     MaxBufferSize = int.MaxValue
                 };
                 garmetroEndpoint = new EndpointAddress(ConfigurationManager.AppSettings[endPointConsultaTag]);
                 garmetroChannelConsultaTAG = new ChannelFactory<ConsultaInfoTagWS>(garmetroBinding, garmetroEndpoint);
                 ConsultaInfoTagWS garmetroClientConsultaTAG = garmetroChannelConsultaTAG.CreateChannel();
-                garmetroBinding.MaxReceivedMessageSize = 2147483647;
+                garmetroBinding.MaxReceivedMessageSize = int.MaxValue;
 
 
 
@@ -66,7 +66,6 @@ namespace GARMETRO.Autoconsulta.core
                 if (response[0].rut == "NO-EXISTE")
                 {
                     garmetroChannelConsultaTAG.Close();
-                    lClienteDtos = null;
                     return null;
                 }
                 else
@@ -79,27 +78,27 @@ namespace GARMETRO.Autoconsulta.core
                         for (int i = 0; i <= response[0].tablaCuentaContrato.Length - 1; i++)
                         {
                             responseTablaCuentaContratoDTO[] ctacontrato = response[0].tablaCuentaContrato;
-                            SaldoDto SaldoDtos = new SaldoDto();
+                            SaldoDto saldoDto = new SaldoDto();
                             // Int64.Parse throws on a null, empty or non-numeric account number.
                             // The general catch then rethrows that error.
-                            SaldoDtos._nroCliente = Int64.Parse(ctacontrato[i].cuentaContrato);
+                            saldoDto._nroCliente = Int64.Parse(ctacontrato[i].cuentaContrato);
 
-                            string _tipoCuenta = ctacontrato[i].tipoCuenta.ToUpper().ToString();
-                            string _inhabilitada = ctacontrato[i].inhabilitada.ToUpper().ToString();
+                            string _tipoCuenta = ctacontrato[i].tipoCuenta.ToUpper();
+                            string _inhabilitada = ctacontrato[i].inhabilitada.ToUpper();
 
                             // INFRACTORA accounts show only their type. Every other type gets the
                             // enabled/disabled flag appended, as in "PREPAGO - X".
                             if (_tipoCuenta.ToString() == "INFRACTORA")
-                                SaldoDtos._tipoCuenta = _tipoCuenta.ToString().ToUpper();
+                                saldoDto._tipoCuenta = _tipoCuenta.ToUpper();
                             else
                             {
-                                SaldoDtos._tipoCuenta = _tipoCuenta.ToString().ToUpper() + " - " + _inhabilitada.ToString().ToUpper();
+                                saldoDto._tipoCuenta = _tipoCuenta.ToUpper() + " - " + _inhabilitada.ToUpper();
                             }
-                            SaldoDtos._nombreCliente = response[0].nombreCliente.ToUpper().ToString();
+                            saldoDto._nombreCliente = response[0].nombreCliente.ToUpper();
                             // N0 formats the balance with group separators and no decimals. For
                             // example, 12345.6 becomes "12,346" under an en-US culture. Both the
                             // parsing and the separator depend on the thread culture.
-                            SaldoDtos._saldoPendiente = string.Format("{0:N0}", double.Parse(response[0].tablaCuentaContrato[i].saldoCuenta.ToString()));
+                            saldoDto._saldoPendiente = string.Format("{0:N0}", double.Parse(response[0].tablaCuentaContrato[i].saldoCuenta.ToString()));
 
                             string fechaVencimiento = ctacontrato[i].fechaVencimiento.ToString();
 
@@ -108,11 +107,11 @@ namespace GARMETRO.Autoconsulta.core
                             if (fechaVencimiento != "00000000")
                             {
                                 UtilsCore core = new UtilsCore();
-                                SaldoDtos._fechaVencimiento = Convert.ToString(core.ConvertirFecha(fechaVencimiento).ToString("d"));
+                                saldoDto._fechaVencimiento = core.ConvertirFecha(fechaVencimiento).ToString("d");
                             }
                             else
                             {
-                                SaldoDtos._fechaVencimiento = fechaVencimiento;
+                                saldoDto._fechaVencimiento = fechaVencimiento;
                             }
 
 
@@ -120,25 +119,25 @@ namespace GARMETRO.Autoconsulta.core
                             // leading zeros, so "000123" becomes "123".
                             if (response[0].tablaCuentaContrato[i].numeroUltimaBoleta == "" || response[0].tablaCuentaContrato[i].numeroUltimaBoleta == null)
                             {
-                                SaldoDtos._numeroBoleta = "0";
+                                saldoDto._numeroBoleta = "0";
                             }
                             else
                             {
-                                SaldoDtos._numeroBoleta = Convert.ToString(Int64.Parse(ctacontrato[i].numeroUltimaBoleta));
+                                saldoDto._numeroBoleta = Convert.ToString(Int64.Parse(ctacontrato[i].numeroUltimaBoleta));
                             }
 
 
                             string NumeroDocumentoPago = response[0].tablaCuentaContrato[i].numeroDocumentoPago;
                             if (NumeroDocumentoPago == null || NumeroDocumentoPago == "")
                             {
-                                SaldoDtos._numeroDocumentoPago = "0";
+                                saldoDto._numeroDocumentoPago = "0";
                             }
                             else
                             {
-                                SaldoDtos._numeroDocumentoPago = Convert.ToString(Int64.Parse(NumeroDocumentoPago));
+                                saldoDto._numeroDocumentoPago = Convert.ToString(Int64.Parse(NumeroDocumentoPago));
                             }
 
-                            lClienteDtos.Add(SaldoDtos);
+                            lSaldoDtos.Add(saldoDto);
                         }
                     }
 
@@ -184,7 +183,7 @@ namespace GARMETRO.Autoconsulta.core
                 throw;
             }
 
-            return lClienteDtos;
+            return lSaldoDtos;
         }
     }
 }

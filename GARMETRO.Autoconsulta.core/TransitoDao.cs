@@ -28,7 +28,7 @@ namespace GARMETRO.Autoconsulta.core
         /// <summary>
         /// Builds the request but never calls the service, so this always returns an empty list.
         /// </summary>
-        List<DetalleTransitoDto> ITransitoDao.GetDetlleTransitoNoFacturados(string pPatente)
+        List<DetalleTransitoDto> ITransitoDao.GetDetalleTransitoNoFacturados(string pPatente)
         {
             ZRFC_INFORMACION_INFRACTOR request = new ZRFC_INFORMACION_INFRACTOR("", pPatente);
             List<DetalleTransitoDto> lDetalleTransito = new List<DetalleTransitoDto>();
@@ -67,30 +67,29 @@ namespace GARMETRO.Autoconsulta.core
                     };
 
                     garmetroChannelInfractor = new ChannelFactory<ConsultaInfoTagWS>(garmetroBinding, garmetroEndpoint);
-                    ConsultaInfoTagWS request1 = garmetroChannelInfractor.CreateChannel();
+                    ConsultaInfoTagWS garmetroClientInfractor = garmetroChannelInfractor.CreateChannel();
 
-                    responseConsultaInfractorDTO[] response1 = request1.ZRFC_INFORMACION_INFRACTOR(request).@return;
+                    responseConsultaInfractorDTO[] response = garmetroClientInfractor.ZRFC_INFORMACION_INFRACTOR(request).@return;
 
                     // A plate with no invoices returns null, not an empty list.
-                    if (response1[0].tablaTransitosFact == null)
+                    if (response[0].tablaTransitosFact == null)
                     {
                         garmetroChannelInfractor.Close();
-                        lTransitos = null;
                         return null;
                     }
                     else
                     {
-                        responseTablaTransitosFacturadosDTO[] transitoFacturado = response1[0].tablaTransitosFact;
-                        responseTablaDetalleTransitoDTO[] detalleTransito = response1[0].tablaDetalleTransito;
+                        responseTablaTransitosFacturadosDTO[] transitoFacturado = response[0].tablaTransitosFact;
+                        responseTablaDetalleTransitoDTO[] detalleTransito = response[0].tablaDetalleTransito;
 
-                        for (int i = 0; i < response1[0].tablaTransitosFact.Length; i++)
+                        for (int i = 0; i < response[0].tablaTransitosFact.Length; i++)
                         {
-                            TransitosFacturadosDto TransitoDtos = new TransitosFacturadosDto();
+                            TransitosFacturadosDto transitoDto = new TransitosFacturadosDto();
                             // Parsing through double drops leading zeros, so "000123" becomes
-                            // "123". This matches the TrimStart('0') at line 259. Large numbers
-                            // may format in E notation.
-                            TransitoDtos._numeroBoleta = Convert.ToString(double.Parse(transitoFacturado[i].numeroBoleta.ToString()));
-                            TransitoDtos._totalBoleta = string.Format("{0:N0}", double.Parse(transitoFacturado[i].totalBoleta.ToString()));
+                            // "123". This matches the TrimStart('0') on the detail rows below. Large
+                            // numbers may format in E notation.
+                            transitoDto._numeroBoleta = Convert.ToString(double.Parse(transitoFacturado[i].numeroBoleta.ToString()));
+                            transitoDto._totalBoleta = string.Format("{0:N0}", double.Parse(transitoFacturado[i].totalBoleta.ToString()));
 
                             string fechaVencimiento = transitoFacturado[i].fechaVencimiento;
 
@@ -98,16 +97,16 @@ namespace GARMETRO.Autoconsulta.core
                             // converted.
                             if (double.Parse(fechaVencimiento) == 0)
                             {
-                                TransitoDtos._fechaVencimiento = "Error de Fecha";
+                                transitoDto._fechaVencimiento = "Error de Fecha";
                             }
                             else
                             {
                                 UtilsCore core = new UtilsCore();
-                                DateTime d = (core.ConvertirFecha(transitoFacturado[i].fechaVencimiento));
-                                TransitoDtos._fechaVencimiento = Convert.ToString(d.ToString("d"));
+                                DateTime d = core.ConvertirFecha(transitoFacturado[i].fechaVencimiento);
+                                transitoDto._fechaVencimiento = d.ToString("d");
                             }
 
-                            TransitoDtos._estado = transitoFacturado[i].pagada.ToString();
+                            transitoDto._estado = transitoFacturado[i].pagada.ToString();
 
 
 
@@ -123,7 +122,7 @@ namespace GARMETRO.Autoconsulta.core
                                 for (int j = 0; j < detalleTransito.Length; j++)
                                 {
                                     DetalleTransitoDto detalleTransitoDto = new DetalleTransitoDto();
-                                    if (TransitoDtos._numeroBoleta == (detalleTransito[j].numeroBoleta ?? "").TrimStart('0'))
+                                    if (transitoDto._numeroBoleta == (detalleTransito[j].numeroBoleta ?? "").TrimStart('0'))
                                     {
                                         detalleTransitoDto.concesionariaTransito = detalleTransito[j].concesionariaTransito;
 
@@ -143,7 +142,7 @@ namespace GARMETRO.Autoconsulta.core
                                             string dia = fechaTransito.Substring(6, 2);
                                             string Fecha = dia + "/" + mes + "/" + anio;
                                             DateTime dt = DateTime.ParseExact(Fecha, "dd/MM/yyyy", CultureInfo.InvariantCulture);
-                                            detalleTransitoDto.fechaTransito = Convert.ToString(dt.ToString("d"));
+                                            detalleTransitoDto.fechaTransito = dt.ToString("d");
                                         }
 
 
@@ -165,14 +164,14 @@ namespace GARMETRO.Autoconsulta.core
                                     }
 
                                 }
-                                TransitoDtos.detalleTransito = listaDetalleTransitoDto;
+                                transitoDto.detalleTransito = listaDetalleTransitoDto;
                             }
 
-                            lTransitos.Add(TransitoDtos);
+                            lTransitos.Add(transitoDto);
                         }
                     }
 
-                    ((IClientChannel)request1).Close();
+                    ((IClientChannel)garmetroClientInfractor).Close();
                     garmetroChannelInfractor.Close();
                 }
             }
@@ -198,10 +197,6 @@ namespace GARMETRO.Autoconsulta.core
             {
                 garmetroChannelInfractor.Abort();
                 Console.WriteLine(ce.StackTrace.ToString());
-                throw;
-            }
-            catch (Exception)
-            {
                 throw;
             }
 
