@@ -1,6 +1,5 @@
 /*
- * The log's event kinds and the kinds of kiosk movement. The names with an underscore are the ones
- * the controller uses; each stands for the member whose label Movimiento holds.
+ * The log's event kinds and the kinds of kiosk movement, whose labels Movimiento holds.
  */
 namespace GARMETRO.Autoconsulta.core
 {
@@ -24,10 +23,7 @@ namespace GARMETRO.Autoconsulta.core
         Saldo,
         Consulta,
         Ingreso,
-        Impresion,
-        TransitoFacturado = TransitosFacturados,
-        TransitoNoFacturado = TransitosNoFacturados,
-        ImpresionCupon = Cupon
+        Impresion
     }
 
     public enum SubTipoMovimiento
@@ -42,14 +38,6 @@ namespace GARMETRO.Autoconsulta.core
         ConsultaTransitosNoFacturados,
         ConsultaBoletas,
         ConsultaSaldo,
-        Ingreso_RUT,
-        Consulta_Saldo_V2 = ConsultaSaldo,
-        Consulta_Boleta = ConsultaBoletas,
-        Consulta_Transito_FAC = ConsultaTransitosFacturados,
-        Consulta_Transito_NO_FAC = ConsultaTransitosNoFacturados,
-        Consulta_Certificado = ConsultaCertificado,
-        Impresion_Certificado = ImpresionCertificado,
-        Impresion_Cupon_Pago = ImpresionCupon,
-        Impresion_Boleta_Detalle = ImpresionBoleta
+        Ingreso_RUT
     }
 }

@@ -22,7 +22,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
         ISaldoDao iSaldo;
         IGeneralDao iGral;
         Movimiento movimiento;
-        Utils utilitario = null;
 
         [HttpGet]
         [ActionName("mensaje")]
@@ -54,7 +53,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
         {
             ClienteDto clienteDto = new ClienteDto();
             coreGarmetro = new GetGARMETRO();
-            List<ClienteDto> cliente = new List<ClienteDto>();
             try
             {
                 string rut = new Utils().FormatRut(pRut);
@@ -100,7 +98,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 movimiento = new Movimiento(
                         fechaMovimiento: DateTime.Now,
                         tipoMovimiento: TipoMovimiento.Consulta,
-                        subTipoMovimiento: SubTipoMovimiento.Consulta_Saldo_V2,
+                        subTipoMovimiento: SubTipoMovimiento.ConsultaSaldo,
                         descripcion: "Consulta Saldo",
                         rutCliente: pRut,
                         registroExitoso: true
@@ -146,7 +144,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 movimiento = new Movimiento(
                         fechaMovimiento: DateTime.Now,
                         tipoMovimiento: TipoMovimiento.Ingreso,
-                        subTipoMovimiento: SubTipoMovimiento.Consulta_Boleta,
+                        subTipoMovimiento: SubTipoMovimiento.ConsultaBoletas,
                         descripcion: "Consulta Boletas",
                         rutCliente: pRut,
                         registroExitoso: true
@@ -174,7 +172,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
         [Route("nofacturado")]
         public List<DETALLE_TRANSITO> GetTransitoNOFacturado(string pPatente)
         {
-            Utils utilitario = new Utils();
             List<DETALLE_TRANSITO> transitosNoFacturados = new List<DETALLE_TRANSITO>();
             coreGarmetro = new GetGARMETRO();
 
@@ -193,8 +190,8 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 //Registrar movimiento//
                 movimiento = new Movimiento(
                         fechaMovimiento: DateTime.Now,
-                        tipoMovimiento: TipoMovimiento.TransitoNoFacturado,
-                        subTipoMovimiento: SubTipoMovimiento.Consulta_Transito_NO_FAC,
+                        tipoMovimiento: TipoMovimiento.TransitosNoFacturados,
+                        subTipoMovimiento: SubTipoMovimiento.ConsultaTransitosNoFacturados,
                         descripcion: "Consulta Transitos No Facturados",
                         rutCliente: pPatente,
                         registroExitoso: true
@@ -216,7 +213,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
         [Route("facturado")]
         public List<TransitosFacturadosDto> GetTransitoFacturado(string pPatente)
         {
-            Utils utilitario = new Utils();
             List<TransitosFacturadosDto> transitosFacturados = new List<TransitosFacturadosDto>();
             coreGarmetro = new GetGARMETRO();
 
@@ -238,8 +234,8 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 //Registrar movimiento//
                 movimiento = new Movimiento(
                         fechaMovimiento: DateTime.Now,
-                        tipoMovimiento: TipoMovimiento.TransitoFacturado,
-                        subTipoMovimiento: SubTipoMovimiento.Consulta_Transito_FAC,
+                        tipoMovimiento: TipoMovimiento.TransitosFacturados,
+                        subTipoMovimiento: SubTipoMovimiento.ConsultaTransitosFacturados,
                         descripcion: "Consulta Transitos Facturados",
                         rutCliente: pPatente,
                         registroExitoso: true
@@ -282,7 +278,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
         [Route("updateCliente")]
         public IHttpActionResult PutUpdateCliente(string pRut)
         {
-            Utils utilitario = new Utils();
             ClienteDto client = new ClienteDto();
             string respuesta = string.Empty;
 
@@ -327,8 +322,8 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 //Registrar movimiento//
                 movimiento = new Movimiento(
                         fechaMovimiento: DateTime.Now,
-                        tipoMovimiento: TipoMovimiento.ImpresionCupon,
-                        subTipoMovimiento: SubTipoMovimiento.Impresion_Cupon_Pago,
+                        tipoMovimiento: TipoMovimiento.Cupon,
+                        subTipoMovimiento: SubTipoMovimiento.ImpresionCupon,
                         descripcion: "Impresíón cupón",
                         rutCliente: "1-9",
                         registroExitoso: true
@@ -347,7 +342,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
 
             coreGarmetro = new GetGARMETRO();
 
-            string respuesta = string.Empty;
 
             Utils utilitario = new Utils();
 
@@ -369,7 +363,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     movimiento = new Movimiento(
                             fechaMovimiento: DateTime.Now,
                             tipoMovimiento: TipoMovimiento.Impresion,
-                            subTipoMovimiento: SubTipoMovimiento.Consulta_Certificado,
+                            subTipoMovimiento: SubTipoMovimiento.ConsultaCertificado,
                             descripcion: "Consulta Certificado",
                             rutCliente: pRut,
                             registroExitoso: true
@@ -429,7 +423,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                             string arr = arregloCertificado.Substring(1, arregloCertificado.Length - 1);
 
                             byte[] message = Encoding.ASCII.GetBytes("107~1~" + arr);
-                            byte[] response = new byte[512];
 
                             //Se uso un proceso asíncrono para obtener respuesta del servido
                             await Task.Delay(50);
@@ -441,7 +434,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                             StreamReader sr = new StreamReader(pipeClient);
                             resp = sr.ReadToEnd();
 
-                            string[] result = resp.Split(new char[] { '~' });
 
                             Console.Write(pipeClient);
                             pipeClient.Close();
@@ -450,7 +442,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                             movimiento = new Movimiento(
                                 fechaMovimiento: DateTime.Now,
                                 tipoMovimiento: TipoMovimiento.Impresion,
-                                subTipoMovimiento: SubTipoMovimiento.Impresion_Certificado,
+                                subTipoMovimiento: SubTipoMovimiento.ImpresionCertificado,
                                 descripcion: "Impresión Certificado",
                                 rutCliente: pRut,
                                 registroExitoso: true
@@ -464,7 +456,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
             }
 
 
-            catch (Exception ex)
+            catch (Exception)
             {
                 return Content(HttpStatusCode.InternalServerError, "Error Servidor");
             }
@@ -491,7 +483,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
             {
                 foreach (string row in rows)
                 {
-                    var numeroboleta = row.ToString();
+                    var numeroboleta = row;
 
                     var strTransito = string.Empty;
                     var strArrTransito = string.Empty;
@@ -514,7 +506,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                     var arrayDetalle = strArrTransito.Substring(1, strArrTransito.Length - 1);
 
                                     byte[] arregloDetalle = Encoding.ASCII.GetBytes("107~2~" + arrayDetalle);
-                                    byte[] respuestaDetalle = new byte[1024000];
 
                                     //Se uso un proceso asíncrono para obtener respuesta del servido
                                     await Task.Delay(50);
@@ -527,20 +518,20 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                     resp = srDetalle.ReadToEnd();
                                     string[] result = resp.Split(new char[] { '~' });
                                     if (result[0] != "OK")
-                                        rest = rest + ", " + row.ToString();
+                                        rest = rest + ", " + row;
 
                                     Console.Write(pipeClient);
                                     pipeClient.Close();
                                 }
                                 else
                                 {
-                                    rest = rest + ", " + row.ToString();
+                                    rest = rest + ", " + row;
                                 }
                             }
                         }
                     }
                     if (!listTraFac.Any(t => t._numeroBoleta == numeroboleta))
-                        rest = rest + ", " + row.ToString();
+                        rest = rest + ", " + row;
                 }
 
 
@@ -554,8 +545,8 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
             //Registrar movimiento//
             movimiento = new Movimiento(
                     fechaMovimiento: DateTime.Now,
-                    tipoMovimiento: TipoMovimiento.TransitoFacturado,
-                    subTipoMovimiento: SubTipoMovimiento.Impresion_Boleta_Detalle,
+                    tipoMovimiento: TipoMovimiento.TransitosFacturados,
+                    subTipoMovimiento: SubTipoMovimiento.ImpresionBoleta,
                     descripcion: "Impresión Transitos Facturados",
                     rutCliente: pPatente,
                     registroExitoso: true
@@ -596,7 +587,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     var arrayTransitoNOFact = arregloDatos.Substring(1, arregloDatos.Length - 1);
 
                     byte[] arregloIPA = Encoding.ASCII.GetBytes("107~3~" + arrayTransitoNOFact);
-                    byte[] respuestaIPA = new byte[512];
 
                     //Se uso un proceso asíncrono para obtener respuesta del servido
                     await Task.Delay(50);
@@ -607,7 +597,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     pipeClient.Write(arregloIPA, 0, arregloIPA.Length);
                     StreamReader sr = new StreamReader(pipeClient);
                     resp = sr.ReadToEnd();
-                    string[] result = resp.Split(new char[] { '~' });
 
                     Console.Write(pipeClient);
                     pipeClient.Close();
@@ -616,7 +605,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     //Registrar movimiento//
                     movimiento = new Movimiento(
                             fechaMovimiento: DateTime.Now,
-                            tipoMovimiento: TipoMovimiento.TransitoNoFacturado,
+                            tipoMovimiento: TipoMovimiento.TransitosNoFacturados,
                             subTipoMovimiento: SubTipoMovimiento.ImpresionTransitosNoFacturados,
                             descripcion: "Impresión Transitos No Facturados",
                             rutCliente: pPatente,
@@ -649,10 +638,9 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
 
             if (listaBoletas.Count > 0)
             {
-                for (int i = 0, index = 0; index < rows.Length; i++, index++)
+                for (int i = 0; i < rows.Length; i++)
                 {
                     string[] cols = rows[i].Split(',');
-                    string numeroCliente = cols[0];
                     string numeroBoleta = cols[1];
 
                     for (int j = 0; j < listaBoletas.Count(); j++)
@@ -674,7 +662,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     var arregloDatos = strBoletas.Substring(1, strBoletas.Length - 1);
 
                     byte[] byteArreglo = Encoding.ASCII.GetBytes("101~pdf~" + arregloDatos);
-                    byte[] response = new byte[512];
 
                     //Se uso un proceso asíncrono para obtener respuesta del servido
                     await Task.Delay(50);
@@ -685,7 +672,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     pipeClient.Write(byteArreglo, 0, byteArreglo.Length);
                     StreamReader sr = new StreamReader(pipeClient);
                     resp = sr.ReadToEnd();
-                    string[] result = resp.Split(new char[] { '~' });
 
                     Console.Write(pipeClient);
                     pipeClient.Close();
@@ -736,7 +722,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                 {
 
                     string[] cols = row.Split(',');
-                    string numeroCliente = cols[0];
                     string numeroBoleta = cols[1];
 
                     var strBoletas = string.Empty;
@@ -761,7 +746,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                 var arr = strBoletas.Substring(1, strBoletas.Length - 1);
 
                                 byte[] message = Encoding.ASCII.GetBytes("101~pdf~" + arr);
-                                byte[] response = new byte[512];
 
                                 //Se uso un proceso asíncrono para obtener respuesta del servido
                                 await Task.Delay(50);
@@ -816,7 +800,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                                             var arrayDetalle = arregloDatos.Substring(1, arregloDatos.Length - 1);
 
                                             byte[] arregloDetalle = Encoding.ASCII.GetBytes("107~2~" + arrayDetalle);
-                                            byte[] respuestaDetalle = new byte[1024000];
 
                                             //Se uso un proceso asíncrono para obtener respuesta del servido
                                             await Task.Delay(50);
@@ -890,7 +873,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                         PipeDirection.InOut, PipeOptions.Asynchronous, System.Security.Principal.TokenImpersonationLevel.Impersonation))
             {
                 byte[] message = Encoding.ASCII.GetBytes("104~1~30");
-                byte[] response = new byte[512];
 
                 string resp = string.Empty;
                 Console.WriteLine("Connecting to server...\n");
@@ -924,7 +906,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                         PipeDirection.InOut, PipeOptions.Asynchronous, System.Security.Principal.TokenImpersonationLevel.Impersonation))
             {
                 byte[] message = Encoding.ASCII.GetBytes("105~1~30");
-                byte[] response = new byte[512];
 
                 string resp = string.Empty;
                 Console.WriteLine("Connecting to server...\n");
@@ -957,7 +938,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                         PipeDirection.InOut, PipeOptions.Asynchronous, System.Security.Principal.TokenImpersonationLevel.Impersonation))
             {
                 byte[] message = Encoding.ASCII.GetBytes("106~1~30");
-                byte[] response = new byte[512];
 
                 string resp = string.Empty;
                 Console.WriteLine("Connecting to server...\n");
@@ -982,14 +962,11 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
 
         [HttpGet]
         [Route("printCuponPago")]
-        public async Task<IHttpActionResult> ImprimirCuponPAgo(string arregloDatos)
+        public async Task<IHttpActionResult> ImprimirCuponPago(string arregloDatos)
         {
 
-            string[] result;
             string resp = string.Empty;
-            string numeroBoleta = string.Empty;
             coreGarmetro = new GetGARMETRO();
-            List<CertificadosDto> listaArchivos = new List<CertificadosDto>();
 
             try
             {
@@ -1000,7 +977,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     var noMensaje = arregloDatos.Substring(1, arregloDatos.Length - 1);
 
                     byte[] messageBytes = Encoding.ASCII.GetBytes("102~NII ExD NP-K3053~" + noMensaje);
-                    byte[] response = new byte[512];
 
                     //Se uso un proceso asíncrono para obtener respuesta del servido
                     await Task.Delay(50);
@@ -1011,7 +987,6 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     pipeClient.Write(messageBytes, 0, messageBytes.Length);
                     StreamReader stream = new StreamReader(pipeClient);
                     resp = stream.ReadToEnd();
-                    result = resp.Split(new char[] { '~' });
 
                     Console.Write(pipeClient);
                     pipeClient.Close();
@@ -1020,7 +995,7 @@ namespace GARMETRO.Autoconsulta.Api.Controllers
                     movimiento = new Movimiento(
                             fechaMovimiento: DateTime.Now,
                             tipoMovimiento: TipoMovimiento.Impresion,
-                            subTipoMovimiento: SubTipoMovimiento.Impresion_Certificado,
+                            subTipoMovimiento: SubTipoMovimiento.ImpresionCertificado,
                             descripcion: "Impresión Cupon Pago",
                             rutCliente: "",
                             registroExitoso: true
