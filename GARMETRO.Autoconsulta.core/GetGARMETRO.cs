@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
-using System.Globalization;
 using System.Linq;
 using System.ServiceModel;
 using GARMETRO.Autoconsulta.core.SVC_GARMETRO_1_2;
@@ -228,11 +227,7 @@ namespace GARMETRO.Autoconsulta.core
                         // day first whatever the current culture.
                         if (cFecha != "00000000")
                         {
-                            string año = cFecha.Substring(0, 4);
-                            string mes = cFecha.Substring(4, 2);
-                            string dia = cFecha.Substring(6, 2);
-                            string completo = dia + "/" + mes + "/" + año;
-                            DateTime trFchVencimiento = DateTime.ParseExact(completo, "dd/MM/yyyy", CultureInfo.InvariantCulture);
+                            DateTime trFchVencimiento = new UtilsCore().ConvertirFecha(cFecha);
                             saldo._fechaVencimiento= trFchVencimiento.ToString("d");
                         }
 
@@ -815,11 +810,7 @@ namespace GARMETRO.Autoconsulta.core
                     {
 
 
-                        string año = cFecha.Substring(0, 4);
-                        string mes = cFecha.Substring(4, 2);
-                        string dia = cFecha.Substring(6, 2);
-                        string completo = dia + "/" + mes + "/" + año;
-                        DateTime trFchTransito = DateTime.ParseExact(completo, "dd/MM/yyyy", CultureInfo.InvariantCulture);
+                        DateTime trFchTransito = new UtilsCore().ConvertirFecha(cFecha);
                         _certi._fechaTransito = trFchTransito.ToString("d");
                     }
                     // AUGDT is already a DateTime, so it is only formatted as a short date in the

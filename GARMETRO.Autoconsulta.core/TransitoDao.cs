@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using System.Configuration;
-using System.Globalization;
 using GARMETRO.Autoconsulta.core.SVC_GARMETRO_3;
 
 namespace GARMETRO.Autoconsulta.core
@@ -137,11 +136,7 @@ namespace GARMETRO.Autoconsulta.core
                                             // fechaTransito is yyyyMMdd. For example, "20240315"
                                             // becomes "15/03/2024", read day first whatever the
                                             // current culture.
-                                            string anio = fechaTransito.Substring(0, 4);
-                                            string mes = fechaTransito.Substring(4, 2);
-                                            string dia = fechaTransito.Substring(6, 2);
-                                            string Fecha = dia + "/" + mes + "/" + anio;
-                                            DateTime dt = DateTime.ParseExact(Fecha, "dd/MM/yyyy", CultureInfo.InvariantCulture);
+                                            DateTime dt = new UtilsCore().ConvertirFecha(fechaTransito);
                                             detalleTransitoDto.fechaTransito = dt.ToString("d");
                                         }
 
